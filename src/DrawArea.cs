@@ -1565,6 +1565,16 @@ namespace DrawTools
         }
 
         /// <summary >
+        /// Mireraテンプレートかどうか
+        /// </summary>
+        private bool _isMirera = false;
+        public bool IsMirera
+        {
+            get { return _isMirera; }
+            set { _isMirera = value; }
+        }
+
+        /// <summary >
         /// 患者の生年月日
         /// </summary>
         private DateTime birthDate;

@@ -441,6 +441,7 @@ namespace DrawTools
             obj._date = this._date;
             obj._font = this._font;
             obj._foreColor = this._foreColor;
+            obj._format = this._format;
             this.FillDrawObjectFields(obj);
             return obj;
         }

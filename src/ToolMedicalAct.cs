@@ -9,7 +9,7 @@ namespace DrawTools
 	/// <summary>
 	/// ToolMedicalAct class
 	/// </summary>
-    internal class ToolMedicalAct : ToolObject
+    public class ToolMedicalAct : ToolObject
     {
         public enum OpemMode
         {
@@ -68,8 +68,8 @@ namespace DrawTools
                     mouse = drawArea.BackTrackMouse(new Point(drawArea.Width / 2 + 15, e.Y));
                 DrawMedicalAct medicalAct = new DrawMedicalAct(mouse.X, mouse.Y);
                 Rectangle r = Rectangle.Empty;
-                medicalAct.Examination_date = examination_date;
                 medicalAct.WorkSumList = dws;
+                medicalAct.Examination_date = examination_date;
                 medicalAct.WorkList = dw;
                 // Half the client width less 30, so 800 gives 370, leaving 15 on each side within
                 // the half.

@@ -5,9 +5,11 @@ using System.Drawing;
 namespace DrawTools
 {
 	// Abstract class for "tools" that create object on mouse down - drag - mouse up.
-	internal abstract class ToolObject : Tool
+	public abstract class ToolObject : Tool
 	{
 		private Cursor cursor;
+		// The object this tool added last; only it is recorded on mouse up
+		private DrawObject newObject;
 
 		protected Cursor Cursor
 		{
@@ -26,13 +28,14 @@ namespace DrawTools
             try
             {
                 int pageIdx = drawArea.ThePages.ActivePageIndex;
-                // Index 0 is taken as the shape just drawn; it is normalized before recording so
-                // undo stores tidy bounds.
-                if (drawArea.ThePages[pageIdx].Graphics.Count > 0)
+                // Index 0 is recorded when it is the shape this tool just drew, not one left after a
+                // cancel; it is normalized before recording so undo stores tidy bounds.
+                if (drawArea.ThePages[pageIdx].Graphics.Count > 0 && drawArea.ThePages[pageIdx].Graphics[0] == newObject)
                 {
                     drawArea.ThePages[pageIdx].Graphics[0].Normalize();
                     drawArea.AddCommandToHistory(new CommandAdd(drawArea.ThePages[pageIdx].Graphics[0], pageIdx));
                 }
+                newObject = null;
                 drawArea.Refresh();
                 // Only medicine entries may keep this tool; every other case resets to the
                 // pointer.
@@ -64,6 +67,7 @@ namespace DrawTools
             int pageIdx = drawArea.ThePages.ActivePageIndex;
             drawArea.ThePages[pageIdx].Graphics.UnselectAll();
 			o.Selected = true;
+			newObject = o;
             drawArea.ThePages[pageIdx].Graphics.Add(o);
 			// Capture holds through the drag until OnMouseUp releases it.
 			drawArea.Capture = true;

@@ -1,0 +1,74 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using FENDAZA.Business;
+
+namespace DrawTools
+{
+    /// <summary>
+    /// 診療行為：最初の区分集計を、その明細とともに DrawMedicalAction で配置する
+    /// </summary>
+    internal class ToolMedicalAction : ToolObject
+    {
+        private ToolMedicalAct.OpemMode _openMode;
+
+        public ToolMedicalAction() : this(ToolMedicalAct.OpemMode.Normal)
+        {
+        }
+
+        protected ToolMedicalAction(ToolMedicalAct.OpemMode mode)
+        {
+            Cursor = new Cursor(this.GetType(), "Rectangle.cur");
+            _openMode = mode;
+        }
+
+        /// <summary>
+        /// ToolMedicalAct と同じ位置と幅に置く。一覧では区分集計ごとに下へ積む。
+        /// </summary>
+        public override void OnMouseDown(DrawArea drawArea, MouseEventArgs e)
+        {
+            DateTime examination_date = DateTime.MinValue;
+            List<Division_work_sumEx> dws = new List<Division_work_sumEx>();
+            List<Division_workEx> dw = new List<Division_workEx>();
+            drawArea.MedicalActionHandler.GetMedicalAct(_openMode, ref examination_date, ref dws, ref dw);
+
+            Point mouse;
+            if (e.X <= drawArea.Width / 2)
+                mouse = drawArea.BackTrackMouse(new Point(15, e.Y));
+            else
+                mouse = drawArea.BackTrackMouse(new Point(drawArea.Width / 2 + 15, e.Y));
+            int view_width = drawArea.ClientRectangle.Width / 2 - 30;
+
+            foreach (Division_work_sumEx dwse in dws)
+            {
+                DrawMedicalAction action = new DrawMedicalAction(mouse.X, mouse.Y, dwse, dw.FindAll(d => d.Division_work_sum_id == dwse.Division_work_sum_id));
+                action.Examination_date = examination_date;
+                Rectangle r;
+                using (Graphics g = drawArea.CreateGraphics())
+                {
+                    r = action.Measuring(g, false);
+                }
+                action.SetRectangle(mouse.X, mouse.Y, view_width, r.Height);
+                AddNewObject(drawArea, action);
+                if (_openMode != ToolMedicalAct.OpemMode.List) break;
+                mouse.Y += r.Height;
+            }
+        }
+
+        public override void OnMouseMove(DrawArea drawArea, MouseEventArgs e)
+        {
+            drawArea.Cursor = Cursor;
+        }
+    }
+
+    /// <summary>
+    /// 診療行為（セット、Do機能）：返された区分集計ごとに DrawMedicalAction を下へ積む
+    /// </summary>
+    internal class ToolMedicalActionList : ToolMedicalAction
+    {
+        public ToolMedicalActionList() : base(ToolMedicalAct.OpemMode.List)
+        {
+        }
+    }
+}

@@ -29,11 +29,11 @@ namespace DrawTools
 				inkCollector.Renderer.Draw(e.Graphics, s, s.DrawingAttributes);
 			}
 
-			//患者情報
+			//患者情報（用紙の下端は印字できないため枠の下の行の内側に印字する）
 			string header = string.Format("{0}  {1}  {2}  {3}  {4}", no, name, ToWareki(birthDate), optionStr, medical_catagory);
 			using (Font font = new Font("メイリオ", 9, FontStyle.Regular))
 			{
-				e.Graphics.DrawString(header, font, Brushes.Black, 2, 1145);
+				e.Graphics.DrawString(header, font, Brushes.Black, 6, 1122);
 			}
 
 			printToPages++;

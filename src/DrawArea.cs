@@ -646,6 +646,7 @@ namespace DrawTools
 		//===============================================
 		#region 編集開始時に通知するイベント
 		public event CancelEventHandler BeginEdit;
+		private bool editCancelled = false;
 		#endregion
 		//===============================================
 
@@ -711,12 +712,15 @@ namespace DrawTools
 			lastPoint = BackTrackMouse(e.Location);
 			if (e.Button == System.Windows.Forms.MouseButtons.Left)
 			{
+				editCancelled = false;
 				// The pointer tool may select without asking. Every other tool must first pass the
-				// BeginEdit event, which can cancel the edit.
+				// BeginEdit event, which can cancel the edit; the moves and the release of a
+				// cancelled edit then don't reach the tool either.
 				if (!(tools[(int)activeTool] is ToolPointer))
 				{
 					if (!AllowEdit())
 					{
+						editCancelled = true;
 						return;
 					}
 				}
@@ -792,6 +796,7 @@ namespace DrawTools
                     
                     if (e.Button == System.Windows.Forms.MouseButtons.Left)
 					{
+						if (editCancelled) return;
 						// Drags smaller than mouseAllowance (3 page units) on both axes are
 						// ignored, so a click does not also move objects. lastPoint is not updated
 						// on this early return, so small moves add up until they cross the limit.
@@ -821,7 +826,7 @@ namespace DrawTools
 		#region DrawArea_MouseUp
 		private void DrawArea_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			if (e.Button == System.Windows.Forms.MouseButtons.Left) tools[(int)activeTool].OnMouseUp(this, e);
+			if (e.Button == System.Windows.Forms.MouseButtons.Left && !editCancelled) tools[(int)activeTool].OnMouseUp(this, e);
 		}
 		#endregion
 

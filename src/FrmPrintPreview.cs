@@ -47,7 +47,9 @@ namespace DrawTools
 				{
 					// Prints straight to printDoc's current printer settings without a print
 					// dialog. This form attaches no PrintPage handler, so the owner must set up
-					// printDoc.
+					// printDoc. Mono's preview control leaves its own controller on the document, so
+					// the standard one is set to reach the printer.
+					this.printDoc.PrintController = new StandardPrintController();
 					this.printDoc.Print();
 				}
 

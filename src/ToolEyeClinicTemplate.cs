@@ -9,8 +9,19 @@ namespace DrawTools
 	{
 		public override void OnMouseDown(DrawArea drawArea, MouseEventArgs e)
 		{
+		}
+
+		public override void OnMouseMove(DrawArea drawArea, MouseEventArgs e)
+		{
+			drawArea.Cursor = Cursor;
+		}
+
+		// The host may open a dialog, so the text is asked for on release and then placed there.
+		public override void OnMouseUp(DrawArea drawArea, MouseEventArgs e)
+		{
 			Text = (string)Adapter.Request(AdapterEventArgs.AdapterType.EyeClinicTemplate, drawArea.No);
 			base.OnMouseDown(drawArea, e);
+			base.OnMouseUp(drawArea, e);
 		}
 	}
 }

@@ -25,8 +25,9 @@ namespace DrawTools
 
         /// <summary>
         /// ToolMedicalAct と同じ位置と幅に置く。一覧では区分集計ごとに下へ積む。
+        /// ホストが画面を開くことがあるので、ボタンを離したときに問い合わせる。
         /// </summary>
-        public override void OnMouseDown(DrawArea drawArea, MouseEventArgs e)
+        public override void OnMouseUp(DrawArea drawArea, MouseEventArgs e)
         {
             DateTime examination_date = DateTime.MinValue;
             List<Division_work_sumEx> dws = new List<Division_work_sumEx>();
@@ -54,6 +55,7 @@ namespace DrawTools
                 if (_openMode != ToolMedicalAct.OpemMode.List) break;
                 mouse.Y += r.Height;
             }
+            base.OnMouseUp(drawArea, e);
         }
 
         public override void OnMouseMove(DrawArea drawArea, MouseEventArgs e)

@@ -13,22 +13,24 @@ namespace DrawTools
 			Cursor = new Cursor(GetType(), "Rectangle.cur");
 		}
 
-		public override void OnMouseDown(DrawArea drawArea, MouseEventArgs e)
-		{
-			string url = (string)Adapter.Request(AdapterEventArgs.AdapterType.StampPath, drawArea.No);
-			if (url == null)
-				return;
-
-			Point p = drawArea.BackTrackMouse(new Point(e.X, e.Y));
-			DrawImage stamp = new DrawImage(p.X, p.Y);
-			stamp.TheImage = (Bitmap)Image.FromFile(url);
-			stamp.Rectangle = new Rectangle(p.X, p.Y, stamp.TheImage.Width, stamp.TheImage.Height);
-			AddNewObject(drawArea, stamp);
-		}
-
 		public override void OnMouseMove(DrawArea drawArea, MouseEventArgs e)
 		{
 			drawArea.Cursor = Cursor;
+		}
+
+		// The host may open a dialog, so the picture is asked for on release, as ToolImage does.
+		public override void OnMouseUp(DrawArea drawArea, MouseEventArgs e)
+		{
+			string url = (string)Adapter.Request(AdapterEventArgs.AdapterType.StampPath, drawArea.No);
+			if (url != null)
+			{
+				Point p = drawArea.BackTrackMouse(new Point(e.X, e.Y));
+				DrawImage stamp = new DrawImage(p.X, p.Y);
+				stamp.TheImage = (Bitmap)Image.FromFile(url);
+				stamp.Rectangle = new Rectangle(p.X, p.Y, stamp.TheImage.Width, stamp.TheImage.Height);
+				AddNewObject(drawArea, stamp);
+			}
+			base.OnMouseUp(drawArea, e);
 		}
 	}
 }

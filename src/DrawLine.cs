@@ -93,23 +93,6 @@ namespace DrawTools
 			return handleNumber == 1 ? startPoint : endPoint;
 		}
 
-		public override int HitTest(Point point)
-		{
-			if (Selected)
-			{
-				for (int i = 1; i <= HandleCount; i++)
-				{
-					if (GetHandleRectangle(i).Contains(point))
-						return i;
-				}
-			}
-
-			if (PointInObject(point))
-				return 0;
-
-			return -1;
-		}
-
 		protected override bool PointInObject(Point point)
 		{
 			using (GraphicsPath path = new GraphicsPath())

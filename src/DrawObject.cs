@@ -126,10 +126,23 @@ namespace DrawTools
 		}
 
 		/// <summary>
-		/// Hit test: -1 no hit, 0 hit anywhere, > 0 handle number.
+		/// Hit test: -1 no hit, 0 hit anywhere, > 0 handle number. The handles of a selected
+		/// object are tested first.
 		/// </summary>
 		public virtual int HitTest(Point point)
 		{
+			if (Selected)
+			{
+				for (int i = 1; i <= HandleCount; i++)
+				{
+					if (GetHandleRectangle(i).Contains(point))
+						return i;
+				}
+			}
+
+			if (PointInObject(point))
+				return 0;
+
 			return -1;
 		}
 

@@ -77,23 +77,6 @@ namespace DrawTools
 			return points[handleNumber - 1];
 		}
 
-		public override int HitTest(Point point)
-		{
-			if (Selected)
-			{
-				for (int i = 1; i <= HandleCount; i++)
-				{
-					if (GetHandleRectangle(i).Contains(point))
-						return i;
-				}
-			}
-
-			if (PointInObject(point))
-				return 0;
-
-			return -1;
-		}
-
 		protected override bool PointInObject(Point point)
 		{
 			using (GraphicsPath path = new GraphicsPath())

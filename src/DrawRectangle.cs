@@ -99,23 +99,6 @@ namespace DrawTools
 			}
 		}
 
-		public override int HitTest(Point point)
-		{
-			if (Selected)
-			{
-				for (int i = 1; i <= HandleCount; i++)
-				{
-					if (GetHandleRectangle(i).Contains(point))
-						return i;
-				}
-			}
-
-			if (PointInObject(point))
-				return 0;
-
-			return -1;
-		}
-
 		protected override bool PointInObject(Point point)
 		{
 			return GetNormalizedRectangle(rectangle).Contains(point);

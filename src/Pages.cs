@@ -61,15 +61,14 @@ namespace DrawTools
         }
 
         /// <summary>
-        /// ページを削除する。noHistory が偽なら取り消せる。アクティブなページを消したときは前のページをアクティブにする。
+        /// ページを削除する。noHistory が偽なら取り消せる。アクティブなページが無くなったときは前のページをアクティブにする。
         /// </summary>
         public void RemovePage(int index, bool noHistory = false)
         {
-            Page page = pages[index];
-            if (!noHistory) owner.AddCommandToHistory(new CommandDeletePage(page));
+            if (!noHistory) owner.AddCommandToHistory(new CommandDeletePage(pages[index]));
             pages.RemoveAt(index);
             Renumber();
-            if (page.IsActive && pages.Count > 0) SetActivePage(index > 0 ? index - 1 : 0);
+            if (pages.Count > 0 && !pages.Exists(p => p.IsActive)) SetActivePage(index > 0 ? index - 1 : 0);
         }
 
         public void Insert(int index, Page page, bool noHistory)

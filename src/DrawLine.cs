@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Globalization;
@@ -128,12 +127,6 @@ namespace DrawTools
 			startPoint.Offset(deltaX, deltaY);
 			endPoint.Offset(deltaX, deltaY);
 			Dirty = true;
-		}
-
-		public override void Dump()
-		{
-			base.Dump();
-			Trace.WriteLine("startPoint = " + startPoint.ToString() + " endPoint = " + endPoint.ToString());
 		}
 
 		public override void SaveToStream(SerializationInfo info, int orderNumber, int objectIndex)

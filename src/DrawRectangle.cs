@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Drawing;
 using System.Globalization;
 using System.Runtime.Serialization;
@@ -178,12 +177,6 @@ namespace DrawTools
 			rectangle.X += deltaX;
 			rectangle.Y += deltaY;
 			Dirty = true;
-		}
-
-		public override void Dump()
-		{
-			base.Dump();
-			Trace.WriteLine("rectangle = " + rectangle.ToString());
 		}
 
 		public override void Normalize()

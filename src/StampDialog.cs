@@ -15,6 +15,7 @@ namespace DrawTools
         protected Button btnColor = new Button();
         protected Font selectedFont;
         protected Color selectedColor;
+        protected bool colorChosen;
         private int top = 12;
 
         public StampDialog()
@@ -40,7 +41,11 @@ namespace DrawTools
                 using (ColorDialog dlg = new ColorDialog())
                 {
                     dlg.Color = selectedColor;
-                    if (dlg.ShowDialog(this) == DialogResult.OK) selectedColor = dlg.Color;
+                    if (dlg.ShowDialog(this) == DialogResult.OK)
+                    {
+                        selectedColor = dlg.Color;
+                        colorChosen = true;
+                    }
                 }
             };
         }
@@ -164,12 +169,10 @@ namespace DrawTools
     {
         private GraphicsProperties _properties;
         private NumericUpDown numPenWidth = new NumericUpDown { Name = "numPenWidth", Minimum = 1, Maximum = 50 };
-        private bool colorChosen;
 
         public PropertiesDialog()
         {
             Text = "プロパティ";
-            btnColor.Click += delegate { colorChosen = true; };
             AddRow("色", btnColor);
             AddRow("線の太さ", numPenWidth);
             // 選択中の値が揃っていない項目は、変えたときだけ書き戻す

@@ -87,6 +87,17 @@ namespace DrawTools.Tests
         }
 
         /// <summary>
+        /// Whether anything but white is painted inside the rectangle of the picture.
+        /// </summary>
+        public static bool Drawn(Bitmap bmp, Rectangle r)
+        {
+            for (int x = r.Left; x < r.Right; x++)
+                for (int y = r.Top; y < r.Bottom; y++)
+                    if (bmp.GetPixel(x, y).ToArgb() != Color.White.ToArgb()) return true;
+            return false;
+        }
+
+        /// <summary>
         /// The control with this name, else with this text (Mono's own dialogs name no buttons).
         /// </summary>
         public static Control Find(Control parent, string name)

@@ -207,6 +207,8 @@ namespace DrawTools.Tests
                     DrawRichText note = Assert.IsType<DrawRichText>(host.Graphics[0]);
                     Assert.Contains("Hello note", note.Rtf);
                     Assert.InRange(note.Rectangle.Width, 20, 250);
+                    using (Bitmap bmp = host.Area.ToImage(0))
+                        Assert.True(Host.Drawn(bmp, note.Rectangle), "the note's text is drawn");
 
                     host.Area.SelectedStaffName = "Dr Sato";
                     host.Area.ActiveTool = DrawArea.DrawToolType.StaffStamp;
@@ -286,7 +288,7 @@ namespace DrawTools.Tests
                 Host.Answer("btnOK", f => Host.Drag(f.Controls.OfType<Panel>().First(), new Point(10, 10), new Point(60, 40), new Point(120, 20)));
                 Assert.True(host.Graphics.ShowPropertiesDialog(host.Area));
                 using (Bitmap bmp = host.Area.ToImage(0))
-                    Assert.Contains(Enumerable.Range(100, 200).Select(x => bmp.GetPixel(x, 130).ToArgb()), c => c != Color.White.ToArgb());
+                    Assert.True(Host.Drawn(bmp, new Rectangle(110, 110, 180, 40)), "the signature is drawn");
             }
         }
 

@@ -16,8 +16,6 @@ namespace Microsoft.Ink
 
         public Stroke CreateStroke(Point[] points)
         {
-            if (points == null)
-                throw new ArgumentNullException(nameof(points));
             Stroke stroke = new Stroke(points, new DrawingAttributes());
             Strokes.Items.Add(stroke);
             return stroke;
@@ -61,8 +59,6 @@ namespace Microsoft.Ink
         // Loads bytes made by Save(Base64InkSerializedFormat, ...), replacing the current strokes.
         public void Load(byte[] data)
         {
-            if (data == null)
-                throw new ArgumentNullException(nameof(data));
             string base64 = Encoding.ASCII.GetString(data).Trim().TrimEnd('\0');
             string text = Encoding.UTF8.GetString(Convert.FromBase64String(base64));
 

@@ -18,8 +18,6 @@ namespace Microsoft.Ink
         public InkCollector(IntPtr handle)
         {
             control = Control.FromHandle(handle);
-            if (control == null)
-                throw new ArgumentException("No control has this handle.", nameof(handle));
             control.MouseDown += ControlMouseDown;
             control.MouseMove += ControlMouseMove;
             control.MouseUp += ControlMouseUp;
@@ -33,8 +31,6 @@ namespace Microsoft.Ink
             get { return ink; }
             set
             {
-                if (value == null)
-                    throw new ArgumentNullException(nameof(value));
                 ink = value;
                 collecting = null;
             }

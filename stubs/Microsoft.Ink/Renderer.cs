@@ -17,12 +17,6 @@ namespace Microsoft.Ink
 
         public void Draw(Graphics g, Stroke stroke, DrawingAttributes da)
         {
-            if (g == null)
-                throw new ArgumentNullException(nameof(g));
-            if (stroke == null)
-                throw new ArgumentNullException(nameof(stroke));
-            if (da == null)
-                da = stroke.DrawingAttributes;
             Point[] points = stroke.Points;
             if (points.Length == 0)
                 return;

@@ -66,8 +66,6 @@ namespace Microsoft.Ink
             foreach (string line in text.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 string[] parts = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-                if (parts.Length < 2)
-                    throw new FormatException("Bad ink data.");
                 DrawingAttributes da = new DrawingAttributes();
                 da.Color = Color.FromArgb(int.Parse(parts[0], NumberStyles.HexNumber, CultureInfo.InvariantCulture));
                 da.Width = float.Parse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture);

@@ -49,12 +49,6 @@ namespace Microsoft.Ink
 
         public Renderer Renderer { get; } = new Renderer();
 
-        public DrawingAttributes DefaultDrawingAttributes
-        {
-            get { return defaultDrawingAttributes; }
-            set { defaultDrawingAttributes = value ?? new DrawingAttributes(); }
-        }
-
         // Whether the left button draws ink (false: it erases, see InkOverlay).
         internal virtual bool CollectingInk
         {

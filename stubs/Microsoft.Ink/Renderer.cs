@@ -12,7 +12,7 @@ namespace Microsoft.Ink
 
         public void SetViewTransform(Matrix m)
         {
-            view = m == null ? new Matrix() : m.Clone();
+            view = m.Clone();
         }
 
         public void Draw(Graphics g, Stroke stroke, DrawingAttributes da)

@@ -8,8 +8,6 @@ namespace Microsoft.Ink
     // One stroke: a list of points in ink space and its drawing attributes.
     public class Stroke
     {
-        private DrawingAttributes drawingAttributes;
-
         internal Stroke(Point[] points, DrawingAttributes attributes)
         {
             Points = (Point[])points.Clone();
@@ -23,11 +21,7 @@ namespace Microsoft.Ink
             return (Point[])Points.Clone();
         }
 
-        public DrawingAttributes DrawingAttributes
-        {
-            get { return drawingAttributes; }
-            set { drawingAttributes = value ?? new DrawingAttributes(); }
-        }
+        public DrawingAttributes DrawingAttributes { get; set; }
     }
 
     // The strokes of an Ink object (a live view of its list).

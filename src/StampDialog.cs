@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.Windows.Forms;
 
 namespace DrawTools
@@ -48,6 +49,17 @@ namespace DrawTools
                     }
                 }
             };
+        }
+
+        /// <summary>
+        /// スタンプの表示文字列をその書式で日時に戻す。和暦の書式は元号・年・月・日を読み、曜日は読まない。
+        /// </summary>
+        protected static bool TryParse(string text, string format, out DateTime date)
+        {
+            CultureInfo era = new CultureInfo("ja-JP");
+            era.DateTimeFormat.Calendar = new JapaneseCalendar();
+            return DateTime.TryParseExact(text, format, null, DateTimeStyles.None, out date)
+                || DateTime.TryParseExact(text.Split('（')[0], "ggyy年M月d日", era, DateTimeStyles.None, out date);
         }
 
         /// <summary>
@@ -112,7 +124,7 @@ namespace DrawTools
             {
                 _properties = value;
                 DateTime date;
-                dtpDate.Value = DateTime.TryParse(value.Date, out date) ? date : DateTime.Now;
+                dtpDate.Value = TryParse(value.Date, value.DateStampFormat, out date) ? date : DateTime.Now;
                 cmbFormat.Text = value.DateStampFormat;
                 selectedFont = value.Font;
                 selectedColor = value.ForeColor;
@@ -154,7 +166,7 @@ namespace DrawTools
             {
                 _properties = value;
                 DateTime time;
-                dtpDate.Value = DateTime.TryParse(value.Time, out time) ? time : DateTime.Now;
+                dtpDate.Value = TryParse(value.Time, value.TimeStampFormat, out time) ? time : DateTime.Now;
                 cmbFormat.Text = value.TimeStampFormat;
                 selectedFont = value.Font;
                 selectedColor = value.ForeColor;

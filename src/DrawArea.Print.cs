@@ -22,7 +22,9 @@ namespace DrawTools
 					_overlayRenderer.DrawOverlay(e.Graphics);
 			}
 
-			if (page.Graphics != null) page.Graphics.Draw(e.Graphics, true);
+			// 選択の枠は印刷しない：アクティブでないページにも選択が残っている
+			page.Graphics.UnselectAll();
+			page.Graphics.Draw(e.Graphics, true);
 
 			foreach (Stroke s in page.Ink.Strokes)
 			{

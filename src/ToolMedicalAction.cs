@@ -41,10 +41,14 @@ namespace DrawTools
                 mouse = drawArea.BackTrackMouse(new Point(drawArea.Width / 2 + 15, e.Y));
             int view_width = drawArea.ClientRectangle.Width / 2 - 30;
 
+            DrawMedicalAction action = null;
             foreach (Division_work_sumEx dwse in dws)
             {
-                DrawMedicalAction action = new DrawMedicalAction(mouse.X, mouse.Y, dwse, dw.FindAll(d => d.Division_work_sum_id == dwse.Division_work_sum_id));
-                action.Examination_date = examination_date;
+                // 前のブロックは次を置く前に記録し、ブロックごとに元に戻せるようにする（最後のものは base.OnMouseUp が記録する）
+                if (action != null) drawArea.AddCommandToHistory(new CommandAdd(action, drawArea.ThePages.ActivePageIndex));
+                action = new DrawMedicalAction(mouse.X, mouse.Y, dwse, dw.FindAll(d => d.Division_work_sum_id == dwse.Division_work_sum_id));
+                // ブロックは区分集計の日付を表示するので、ToolMedicalAct と同じく受診日をそれぞれの区分集計に入れる
+                action.Examination_date = dwse.Examination_date = examination_date;
                 Rectangle r;
                 using (Graphics g = drawArea.CreateGraphics())
                 {

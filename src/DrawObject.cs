@@ -211,6 +211,7 @@ namespace DrawTools
 		protected void FillDrawObjectFields(DrawObject drawObject)
 		{
 			drawObject.selected = this.selected;
+			drawObject.firstSelected = this.firstSelected;
 			drawObject.color = this.color;
 			drawObject.penWidth = this.penWidth;
 		}

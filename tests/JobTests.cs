@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Drawing.Printing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -258,22 +259,35 @@ namespace DrawTools.Tests
 
                 Host.Answer("btnOK", f =>
                 {
-                    ((DateTimePicker)Host.Find(f, "dtpDate")).Value = new DateTime(2020, 1, 2);
+                    ((DateTimePicker)Host.Find(f, "dtpDate")).Value = new DateTime(2019, 6, 3);
+                    Host.Find(f, "cmbFormat").Text = "ggyy年M月d日（ddd）";
                     Host.Find(f, "txtSummary").Text = "checked";
                 });
                 Assert.True(host.Graphics.ShowDateStampDialog(host.Area));
-                Assert.Equal("2020/01/02", ((DrawDateStamp)host.Graphics[0]).Date);
+                Assert.StartsWith("令和01年06月03日（", ((DrawDateStamp)host.Graphics[0]).Date);
                 Assert.Equal("checked", ((DrawDateStamp)host.Graphics[0]).Summary);
                 Assert.Equal("checked", saved.Summary);
+                // Changing only the format keeps the stamp's date, read back from each format offered.
+                foreach (string format in new[] { "ggyy年M月d日", "yyyy年M月d日", "yyyy/MM/dd", "yyyy/MM/dd" })
+                {
+                    Host.Answer("btnOK", f => Host.Find(f, "cmbFormat").Text = format);
+                    Assert.True(host.Graphics.ShowDateStampDialog(host.Area));
+                }
+                Assert.Equal("2019/06/03", ((DrawDateStamp)host.Graphics[0]).Date);
 
                 host.Area.ActiveTool = DrawArea.DrawToolType.TimeStamp;
                 host.Drag(new Point(100, 300));
                 Assert.Equal(DateTime.Now.ToString("HH:mm"), ((DrawTimeStamp)host.Graphics[0]).Date);
                 host.Drag(new Point(105, 305));
-                Host.Answer("btnOK", f => Host.Find(f, "cmbFormat").Text = "HH:mm:ss");
+                Host.Answer("btnOK", f => ((DateTimePicker)Host.Find(f, "dtpDate")).Value = new DateTime(2020, 1, 2, 8, 30, 15));
                 Assert.True(host.Graphics.ShowTimeStampDialog(host.Area));
-                Assert.Equal(8, ((DrawTimeStamp)host.Graphics[0]).Date.Length);
+                foreach (string format in new[] { "H時m分", "HH:mm:ss", "HH:mm:ss" })
+                {
+                    Host.Answer("btnOK", f => Host.Find(f, "cmbFormat").Text = format);
+                    Assert.True(host.Graphics.ShowTimeStampDialog(host.Area));
+                }
                 Assert.Equal("HH:mm:ss", savedTime.TimeStampFormat);
+                Assert.Equal("08:30:00", ((DrawTimeStamp)host.Graphics[0]).Date);
             }
         }
 
@@ -311,6 +325,12 @@ namespace DrawTools.Tests
                 Assert.Equal("Care", ((DrawMedicalAction)host.Graphics[0]).WorkSum.Name);
                 Assert.Equal("Drug", ((DrawMedicalAction)host.Graphics[1]).WorkSum.Name);
                 Assert.True(host.Graphics[0].Rectangle.Y > host.Graphics[1].Rectangle.Y);
+                Assert.Equal(new DateTime(2024, 5, 1), ((DrawMedicalAction)host.Graphics[1]).WorkSum.Examination_date);
+                // Each block is one undo step; the Set block records none.
+                host.Area.Undo();
+                host.Area.Undo();
+                Assert.IsType<DrawMedicalAct>(Assert.Single(host.Graphics.DrawList));
+                Assert.False(host.Area.CanUndo);
 
                 host.Area.ActiveTool = DrawArea.DrawToolType.MedicalAction;
                 Host.Answer("Yes");
@@ -414,9 +434,16 @@ namespace DrawTools.Tests
         {
             using (Host host = new Host())
             {
+                host.Draw(DrawArea.DrawToolType.Rectangle, 100, 100, 200, 150);
+                host.Graphics.SelectAll();
                 host.Area.ThePages.CreateNewPage(true);
                 host.Area.PrintPreview(1.0f, "0001", "Yamada", new DateTime(1980, 4, 1));
                 var preview = (FENDAZA.PrintPreview.AcPrintPreviewDialog)Application.OpenForms["FrmPrintPreview"];
+                // Page 1 is not active, yet its selected shape prints without handles.
+                PreviewPrintController shown = new PreviewPrintController();
+                preview.Document.PrintController = shown;
+                preview.Document.Print();
+                Assert.False(Host.Drawn((Bitmap)shown.GetPreviewPageInfo()[0].Image, new Rectangle(97, 97, 3, 3)), "no handle");
                 int pages = 0;
                 preview.Document.PrintPage += (s, e) => pages += e.PageSettings.PrinterSettings.PrinterName == "PDF" ? 1 : 0;
                 preview.tStrip.Items.Cast<ToolStripItem>().First(i => i.Text == "印刷").PerformClick();

@@ -223,6 +223,23 @@ namespace DrawTools.Tests
         }
 
         [Fact]
+        public void Align_BaseObjectStaysThroughUndo()
+        {
+            using (Host host = new Host())
+            {
+                host.Draw(T.Rectangle, 100, 200, 200, 250);
+                host.Draw(T.Rectangle, 500, 300, 560, 340);
+                Click(host, 150, 225);
+                host.Graphics[0].Selected = true;
+                host.Drag(new Point(530, 320), new Point(550, 340));
+                host.Area.Undo();
+                host.Area.LeftAdjust();
+                Assert.Equal(100, host.Graphics[0].Rectangle.X);
+                Assert.Equal(100, host.Graphics[1].Rectangle.X);
+            }
+        }
+
+        [Fact]
         public void MedicalAct_MeasuringWrapsAtRightStartsEachLineAndHeadingOnCategoryChange()
         {
             int h = new Font("メイリオ", 10F).Height;

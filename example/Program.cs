@@ -133,6 +133,12 @@ namespace Example
                 ("元に戻す", (s, e) => { if (drawArea.CanUndo) drawArea.Undo(); }),
                 ("やり直し", (s, e) => { if (drawArea.CanRedo) drawArea.Redo(); }),
                 ("プロパティ...", (s, e) => ShowProperties()),
+                ("メモを 10pt で編集...", (s, e) =>
+                {
+                    if (Graphics.Selection.FirstOrDefault() is DrawRichText) Graphics.ShowMedicalAction(drawArea);
+                    else Message("メモが選択されていません");
+                    drawArea.Refresh();
+                }),
                 ("-", null),
                 ("左揃え", (s, e) => drawArea.LeftAdjust()),
                 ("左右中央揃え", (s, e) => drawArea.CenterAdjust()),
@@ -209,22 +215,18 @@ namespace Example
             if (first is DrawRichText) g.ShowRichTextDialog(drawArea);
             else if (first is DrawDateStamp) g.ShowDateStampDialog(drawArea);
             else if (first is DrawTimeStamp) g.ShowTimeStampDialog(drawArea);
-            else if (first is DrawMedicalAct || first is DrawMedicalAction) g.ShowMedicalAction(drawArea);
-            else g.ShowPropertiesDialog(drawArea);   // DrawSign ならサイン入力
+            else g.ShowPropertiesDialog(drawArea);   // DrawSign ならサイン入力、診療行為は色と線の太さ
             drawArea.Refresh();
         }
 
+        // 消したときだけ取り消しに記録し、変更ありにする
         void Delete(bool all)
         {
-            if (all)
+            Command command = all ? (Command)new CommandDeleteAll(drawArea.ThePages) : new CommandDelete(drawArea.ThePages);
+            if (all ? Graphics.Clear() : Graphics.DeleteSelection())
             {
-                drawArea.AddCommandToHistory(new CommandDeleteAll(drawArea.ThePages));
-                Graphics.Clear();
-            }
-            else
-            {
-                drawArea.AddCommandToHistory(new CommandDelete(drawArea.ThePages));
-                Graphics.DeleteSelection();
+                drawArea.AddCommandToHistory(command);
+                drawArea.SetDirty();
             }
             drawArea.Refresh();
         }

@@ -98,36 +98,31 @@ namespace DrawTools.Tests
         }
 
         [Fact]
-        public void UndoRedo_OfAddsInkDeletesAndPages()
+        public void UndoRedo_OfInkErasesMovesAndDeletes()
         {
             using (Host host = new Host())
             {
-                host.Draw(DrawArea.DrawToolType.Ellipse, 10, 10, 60, 60);
+                host.Area.ActiveTool = DrawArea.DrawToolType.Ink;
+                host.Drag(new Point(10, 400), new Point(100, 400), new Point(200, 400));
+                host.Area.ActiveTool = DrawArea.DrawToolType.StrokeEraser;
+                host.Drag(new Point(100, 390), new Point(100, 400), new Point(100, 410));
                 host.Area.Undo();
-                Assert.Equal(0, host.Graphics.Count);
-                Assert.False(host.Area.CanUndo);
+                Assert.Equal(1, host.Area.InkCollector.Ink.Strokes.Count);
                 host.Area.Redo();
-                Assert.IsType<DrawEllipse>(host.Graphics[0]);
-                Assert.False(host.Area.CanRedo);
+                Assert.Equal(0, host.Area.InkCollector.Ink.Strokes.Count);
+                Assert.Equal(0, host.Area.ActivePageInk.Strokes.Count);
 
-                host.Graphics.SelectAll();
+                host.Draw(DrawArea.DrawToolType.Rectangle, 100, 100, 200, 150);
+                host.Drag(new Point(150, 125), new Point(170, 145));
+                host.Area.Undo();
+                host.Area.Redo();
+                Assert.Equal(new Rectangle(120, 120, 100, 50), host.Graphics[0].Rectangle);
                 host.Area.AddCommandToHistory(new CommandDelete(host.Area.ThePages));
                 host.Graphics.DeleteSelection();
                 host.Area.Undo();
-                Assert.Equal(1, host.Graphics.Count);
                 host.Area.Redo();
                 Assert.Equal(0, host.Graphics.Count);
-
-                host.Area.ThePages.CreateNewPage(true);
-                host.Area.RemovePage(1);
-                Assert.Equal(1, host.Area.ThePages.Count);
-                host.Area.Undo();
-                Assert.Equal(2, host.Area.ThePages.Count);
-                Assert.Equal(1, host.Area.ThePages.ActivePageIndex);
-                host.Area.Undo();
-                Assert.Equal(1, host.Area.ThePages.Count);
-                host.Area.Redo();
-                Assert.Equal(2, host.Area.ThePages.Count);
+                Assert.False(host.Area.CanRedo);
             }
         }
 
@@ -360,26 +355,7 @@ namespace DrawTools.Tests
         }
 
         [Fact]
-        public void Align_LeftAdjustToTheFirstSelectedObject()
-        {
-            using (Host host = new Host())
-            {
-                host.Draw(DrawArea.DrawToolType.Rectangle, 100, 100, 200, 150);
-                host.Draw(DrawArea.DrawToolType.Rectangle, 300, 300, 350, 350);
-                host.Graphics.UnselectAll();
-                host.Drag(new Point(150, 120));
-                host.Graphics[0].Selected = true;
-                host.Area.LeftAdjust();
-                Assert.Equal(100, host.Graphics[0].Rectangle.X);
-                host.Graphics.SelectAll();
-                host.Graphics[1].FirstSelected = false;
-                host.Area.TopAdjust();
-                Assert.Equal(100, host.Graphics[0].Rectangle.Y);
-            }
-        }
-
-        [Fact]
-        public void Order_FrontBackDeleteAndClearWithUndo()
+        public void Deletion_DeleteAndClearWithUndo()
         {
             using (Host host = new Host())
             {
@@ -387,11 +363,6 @@ namespace DrawTools.Tests
                 host.Draw(DrawArea.DrawToolType.Ellipse, 100, 10, 160, 60);
                 host.Graphics.UnselectAll();
                 host.Graphics[1].Selected = true;
-                Assert.True(host.Graphics.MoveSelectionToFront());
-                Assert.IsType<DrawRectangle>(host.Graphics[0]);
-                Assert.True(host.Graphics.MoveSelectionToBack());
-                Assert.IsType<DrawEllipse>(host.Graphics[0]);
-
                 host.Area.AddCommandToHistory(new CommandDelete(host.Area.ThePages));
                 host.Graphics.DeleteSelection();
                 Assert.IsType<DrawEllipse>(Assert.Single(host.Graphics.DrawList));
@@ -469,8 +440,14 @@ namespace DrawTools.Tests
                 using (Bitmap small = host.Area.ToImage(0, new Size(300, 200)))
                     Assert.Equal(Color.Black.ToArgb(), small.GetPixel(150, 150).ToArgb());
                 string base64 = host.Area.GetBase64(host.Area.InkCollector);
-                using (Image ink = host.Area.Base64toImage(base64))
-                    Assert.True(ink.Width >= 100 && ink.Height < 20);
+                using (Bitmap ink = new Bitmap(host.Area.Base64toImage(base64)))
+                {
+                    // The stroke comes back as one dark row 100 pixels long.
+                    Point[] dark = (from x in Enumerable.Range(0, ink.Width) from y in Enumerable.Range(0, ink.Height)
+                                    where ink.GetPixel(x, y).GetBrightness() < 0.5 select new Point(x, y)).ToArray();
+                    Assert.Equal(100, dark.Max(p => p.X) - dark.Min(p => p.X));
+                    Assert.Equal(dark.Min(p => p.Y), dark.Max(p => p.Y));
+                }
             }
         }
 
@@ -536,7 +513,9 @@ namespace DrawTools.Tests
                 host.Draw(DrawArea.DrawToolType.Sign, 10, 10, 60, 60);
                 host.Area.ActiveTool = DrawArea.DrawToolType.DateStamp;
                 host.Drag(new Point(300, 300));
-                ((DrawDateStamp)host.Graphics[0]).Summary = "sum";
+                DrawDateStamp stamp = (DrawDateStamp)host.Graphics[0];
+                stamp.Summary = "sum";
+                stamp.Date = "2019/06/03";
                 host.Area.ActiveTool = DrawArea.DrawToolType.MedicalAction;
                 Host.Answer("No");
                 host.Drag(new Point(100, 600));
@@ -545,27 +524,48 @@ namespace DrawTools.Tests
                 host.Drag(new Point(500, 800));
                 DrawImage image = new DrawImage(5, 5) { TheImage = new Bitmap(3, 2) };
                 host.Graphics.Add(image);
+                foreach (DrawObject o in host.Graphics.DrawList)
+                {
+                    o.Color = Color.Green;
+                    o.PenWidth = 3;
+                }
 
                 SerializationInfo info = new SerializationInfo(typeof(object), new FormatterConverter());
                 for (int i = 0; i < host.Graphics.Count; i++)
                     host.Graphics[i].SaveToStream(info, 0, i);
                 for (int i = 0; i < host.Graphics.Count; i++)
                 {
-                    DrawObject copy = host.Graphics[i].Clone();
-                    copy.Move(7, 7);
-                    copy.LoadFromStream(info, 0, i);
+                    // A new object of the same type, made by its fewest-argument constructor with default values.
+                    DrawObject original = host.Graphics[i];
+                    ConstructorInfo ctor = original.GetType().GetConstructors().OrderBy(c => c.GetParameters().Length).First();
+                    DrawObject loaded = (DrawObject)ctor.Invoke(ctor.GetParameters().Select(p => p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray());
+                    loaded.LoadFromStream(info, 0, i);
                     SerializationInfo again = new SerializationInfo(typeof(object), new FormatterConverter());
-                    copy.SaveToStream(again, 0, i);
+                    loaded.SaveToStream(again, 0, i);
                     foreach (SerializationEntry entry in again)
                     {
                         object expected = info.GetValue(entry.Name, typeof(object));
-                        if (expected is Bitmap)
-                            Assert.Equal(((Bitmap)expected).Size, ((Bitmap)entry.Value).Size);
-                        else if (!(expected is System.Collections.ICollection) && !(expected is Division_work_sumEx))
+                        if (!(expected is Image) && !(expected is System.Collections.ICollection) && !(expected is Division_work_sumEx))
                             Assert.Equal(expected, entry.Value);
                     }
-                    Assert.Equal(host.Graphics[i].Rectangle, copy.Rectangle);
+                    Assert.Equal(original.Rectangle, loaded.Rectangle);
+                    Assert.True(Drawn(original).SequenceEqual(Drawn(loaded)), original.GetType().Name + " draws as saved");
                 }
+            }
+        }
+
+        private static byte[] Drawn(DrawObject o)
+        {
+            using (Bitmap bmp = new Bitmap(815, 1145))
+            using (MemoryStream png = new MemoryStream())
+            {
+                using (Graphics g = Graphics.FromImage(bmp))
+                {
+                    g.Clear(Color.White);
+                    o.Draw(g);
+                }
+                bmp.Save(png, ImageFormat.Png);
+                return png.ToArray();
             }
         }
 

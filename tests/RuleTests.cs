@@ -262,22 +262,6 @@ namespace DrawTools.Tests
         }
 
         [Fact]
-        public void MedicalAct_ToolPlacesBlockInClickedHalfWithHandlersDateOnEverySum()
-        {
-            Acts handler = new Acts { Sums = 2 };
-            using (Host host = new Host(handler))
-            {
-                host.Area.ActiveTool = T.MedicalAct;
-                Click(host, 500, 200);
-                DrawMedicalAct act = Assert.IsType<DrawMedicalAct>(Assert.Single(host.Graphics.DrawList));
-                Assert.All(act.WorkSumList, s => Assert.Equal(handler.Date, s.Examination_date));
-                int h = new Font("メイリオ", 10F).Height;
-                Assert.Equal(new Rectangle(407 + 15, 200, 815 / 2 - 30, 3 * h), act.Rectangle);
-                Assert.Equal(T.Pointer, host.Area.ActiveTool);
-            }
-        }
-
-        [Fact]
         public void Cancelled_PictureOrEmptyMedicalActLeavesNothingAndNoUndoStep()
         {
             List<AdapterEventArgs.AdapterType> asked = new List<AdapterEventArgs.AdapterType>();

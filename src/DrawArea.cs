@@ -1363,7 +1363,7 @@ namespace DrawTools
                     DrawObject d = o as DrawObject;
 
                     if (d.Selected)
-                        d.Rectangle = new Rectangle(x - d.Rectangle.Width - padding, d.Rectangle.Y, d.Rectangle.Width, d.Rectangle.Height);
+                        d.Rectangle = new Rectangle(x - d.Rectangle.Width, d.Rectangle.Y, d.Rectangle.Width, d.Rectangle.Height);
                 }
             }
 
@@ -1430,7 +1430,7 @@ namespace DrawTools
                     DrawObject d = o as DrawObject;
 
                     if (d.Selected)
-                        d.Rectangle = new Rectangle(d.Rectangle.X, this.ClientRectangle.Height/2 - d.Rectangle.Height, d.Rectangle.Width, d.Rectangle.Height);
+                        d.Rectangle = new Rectangle(d.Rectangle.X, this.ClientRectangle.Height/2 - d.Rectangle.Height / 2, d.Rectangle.Width, d.Rectangle.Height);
                 }
             }
             else
@@ -1441,7 +1441,7 @@ namespace DrawTools
                     DrawObject d = o as DrawObject;
 
                     if (d.Selected)
-                        d.Rectangle = new Rectangle(d.Rectangle.X, drawObject.Rectangle.Height / 2 + drawObject.Rectangle.Top, d.Rectangle.Width, d.Rectangle.Height);
+                        d.Rectangle = new Rectangle(d.Rectangle.X, drawObject.Rectangle.Height / 2 + drawObject.Rectangle.Top - d.Rectangle.Height / 2, d.Rectangle.Width, d.Rectangle.Height);
                 }
             }
             this.Refresh();
@@ -1487,7 +1487,7 @@ namespace DrawTools
                     DrawObject d = o as DrawObject;
 
                     if(d.Selected)
-                        d.Rectangle = new Rectangle(d.Rectangle.X, drawObject.Rectangle.Bottom - d.Rectangle.Height - padding, d.Rectangle.Width, d.Rectangle.Height);
+                        d.Rectangle = new Rectangle(d.Rectangle.X, drawObject.Rectangle.Bottom - d.Rectangle.Height, d.Rectangle.Width, d.Rectangle.Height);
                 }
             }
 

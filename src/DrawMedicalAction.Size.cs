@@ -129,8 +129,8 @@ namespace DrawTools
                 stringFormat.Alignment = StringAlignment.Near;
                 stringFormat.LineAlignment = StringAlignment.Near;
                 Font font = new Font(realUseFont.FontFamily, realUseFont.Size, FontStyle.Regular);
-                // Counts the heading line.
-                textRectangle.Height += font.Height;
+                // Counts the heading: the list starts 20 px down.
+                textRectangle.Height += 20;
                 int startLine = listRectangle.Y;
                 int startPos = listRectangle.X;
 
@@ -162,6 +162,7 @@ namespace DrawTools
                         {
                             startPos = listRectangle.X;
                             startLine += font.Height;
+                            textRectangle.Height += font.Height;
                         }
                         if (!isMeasuring)
                         g.DrawString(aStr, font, Brushes.Black, startPos, startLine);
@@ -299,7 +300,7 @@ namespace DrawTools
                 // 横幅を診療行為文字列でMeasure
                 using (Graphics g = drawArea.CreateGraphics())
                 {
-                    if (maxWidth > g.MeasureString(sbWidth.ToString(), _font).Width)
+                    if (maxWidth < g.MeasureString(sbWidth.ToString(), _font).Width)
                         maxWidth = g.MeasureString(sbWidth.ToString(), _font).Width;
                 }
             }

@@ -67,8 +67,17 @@ namespace DrawTools
 				if (openFileDialog.ShowDialog() == DialogResult.OK)
 				{
 					int ax = drawArea.ThePages.ActivePageIndex;
-					((DrawImage)drawArea.ThePages[ax].Graphics[0]).TheImage = (Bitmap)Image.FromFile(openFileDialog.FileName);
-					drawArea.SetDirty();
+					try
+					{
+						((DrawImage)drawArea.ThePages[ax].Graphics[0]).TheImage = (Bitmap)Image.FromFile(openFileDialog.FileName);
+						drawArea.SetDirty();
+					}
+					catch (OutOfMemoryException)
+					{
+						// Image.FromFile throws this for a file that is no picture; it is handled
+						// like a cancel.
+						drawArea.ThePages[ax].Graphics.RemoveAt(0);
+					}
 				}
 				else
 				{
@@ -85,8 +94,15 @@ namespace DrawTools
 				if (url != null)
 				{
 					int ax = drawArea.ThePages.ActivePageIndex;
-					((DrawImage)drawArea.ThePages[ax].Graphics[0]).TheImage = (Bitmap)Image.FromFile(url);
-					drawArea.SetDirty();
+					try
+					{
+						((DrawImage)drawArea.ThePages[ax].Graphics[0]).TheImage = (Bitmap)Image.FromFile(url);
+						drawArea.SetDirty();
+					}
+					catch (OutOfMemoryException)
+					{
+						drawArea.ThePages[ax].Graphics.RemoveAt(0);
+					}
 				}
 				else
 				{
@@ -100,8 +116,15 @@ namespace DrawTools
 				if (url != null)
 				{
 					int ax = drawArea.ThePages.ActivePageIndex;
-					((DrawImage)drawArea.ThePages[ax].Graphics[0]).TheImage = (Bitmap)Image.FromFile(url);
-					drawArea.SetDirty();
+					try
+					{
+						((DrawImage)drawArea.ThePages[ax].Graphics[0]).TheImage = (Bitmap)Image.FromFile(url);
+						drawArea.SetDirty();
+					}
+					catch (OutOfMemoryException)
+					{
+						drawArea.ThePages[ax].Graphics.RemoveAt(0);
+					}
 				}
 				else
 				{

@@ -49,6 +49,8 @@ namespace DrawTools
                 action = new DrawMedicalAction(mouse.X, mouse.Y, dwse, dw.FindAll(d => d.Division_work_sum_id == dwse.Division_work_sum_id));
                 // ブロックは区分集計の日付を表示するので、ToolMedicalAct と同じく受診日をそれぞれの区分集計に入れる
                 action.Examination_date = dwse.Examination_date = examination_date;
+                // ToolMedicalAct と同じく、表示幅で折り返した高さを測る
+                action.SetRectangle(mouse.X, mouse.Y, view_width, 0);
                 Rectangle r;
                 using (Graphics g = drawArea.CreateGraphics())
                 {

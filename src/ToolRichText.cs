@@ -116,6 +116,8 @@ namespace DrawTools
                     using (Graphics g = drawArea.CreateGraphics())
                     {
                         Point newLocation = Point.Empty;
+                        // The release point in page coordinates, as the note's own X is.
+                        Point p = drawArea.BackTrackMouse(e.Location);
 
                         int right;
                         if (drawArea.IsMirera)
@@ -127,7 +129,7 @@ namespace DrawTools
                             // Outside Mirera, a release on the left half keeps the note in the
                             // left column. For example, a client width of 800 gives a right limit
                             // of 382.
-                            if (e.X <= drawArea.Width / 2)
+                            if (p.X <= drawArea.Width / 2)
                             {
                                 right = (drawArea.ClientRectangle.Width / 2) - 18;
                             }
@@ -142,7 +144,7 @@ namespace DrawTools
                         // Width is the drag from the note's left edge to the release point. For
                         // example, a note at X 300 released at X 250 gives -50, which is below
                         // 100, so the width is widened to the right limit.
-                        int rtfWidth = e.X - txt.Rectangle.X;
+                        int rtfWidth = p.X - txt.Rectangle.X;
                         if (drawArea.ClinicKbn == DrawArea.ClinicKbnEnum.PrinoTo)
                         {
                             // 検査結果への転記のみになったのでそのまま右端まで使用する。

@@ -26,9 +26,16 @@ namespace DrawTools
 			{
 				Point p = drawArea.BackTrackMouse(new Point(e.X, e.Y));
 				DrawImage stamp = new DrawImage(p.X, p.Y);
-				stamp.TheImage = (Bitmap)Image.FromFile(url);
-				stamp.Rectangle = new Rectangle(p.X, p.Y, stamp.TheImage.Width, stamp.TheImage.Height);
-				AddNewObject(drawArea, stamp);
+				try
+				{
+					stamp.TheImage = (Bitmap)Image.FromFile(url);
+					stamp.Rectangle = new Rectangle(p.X, p.Y, stamp.TheImage.Width, stamp.TheImage.Height);
+					AddNewObject(drawArea, stamp);
+				}
+				catch (System.OutOfMemoryException)
+				{
+					// A file that is no picture places nothing, as a null answer does.
+				}
 			}
 			base.OnMouseUp(drawArea, e);
 		}

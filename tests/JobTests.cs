@@ -166,10 +166,18 @@ namespace DrawTools.Tests
             {
                 using (Host host = new Host())
                 {
+                    Action<string> pick = path => Host.Answer("Open", f => f.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path);
                     host.Area.ActiveTool = DrawArea.DrawToolType.Image;
-                    Host.Answer("Open", f => f.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = picture);
+                    pick(picture);
                     host.Drag(new Point(10, 10), new Point(50, 50), new Point(110, 110));
                     Assert.NotNull(((DrawImage)host.Graphics[0]).TheImage);
+                    // A file that is no picture leaves no frame either.
+                    string text = Path.GetTempFileName();
+                    File.WriteAllText(text, "no picture");
+                    host.Area.ActiveTool = DrawArea.DrawToolType.Image;
+                    pick(text);
+                    host.Drag(new Point(10, 200), new Point(110, 300));
+                    Assert.Single(host.Graphics.DrawList);
 
                     host.Draw(DrawArea.DrawToolType.PatientImage, 200, 10, 300, 110);
                     Assert.Equal(2, host.Graphics.Count);
@@ -227,6 +235,13 @@ namespace DrawTools.Tests
                     Assert.Equal(steps + 2, host.Area.HistoryList.Count);
                     host.Area.Undo();
                     Assert.Contains("Changed", ((DrawRichText)host.Graphics[0]).Rtf);
+
+                    // Zoomed in twice, the note wraps at the drag's width on the page: 100, not 250.
+                    host.Area.Zoom = 2;
+                    host.Area.ActiveTool = DrawArea.DrawToolType.RichText;
+                    Host.Answer("btnOK", f => ((RicherTextBox.FrmRtf)f).richerTextBox1.Text = "Hello note Hello note Hello note Hello note");
+                    host.Drag(new Point(100, 700), new Point(300, 740));
+                    Assert.InRange(host.Graphics[0].Rectangle.Width, 50, 100);
                 }
             }
             finally
@@ -321,6 +336,14 @@ namespace DrawTools.Tests
                 Assert.Equal("Drug", ((DrawMedicalAction)host.Graphics[1]).WorkSum.Name);
                 Assert.True(host.Graphics[0].Rectangle.Y > host.Graphics[1].Rectangle.Y);
                 Assert.Equal(new DateTime(2024, 5, 1), ((DrawMedicalAction)host.Graphics[1]).WorkSum.Examination_date);
+                // The height measured is the one drawn: the list 20 px down, then a row per line
+                // wrapped at the width ("Wash 1 kai" is 10 cells of 12 px, 5 to a row at 60).
+                int h = new Font("メイリオ", 10F).Height;
+                Assert.Equal(20 + 2 * h, host.Graphics[1].Rectangle.Height);
+                DrawMedicalAction care = (DrawMedicalAction)host.Graphics[0];
+                care.SetRectangle(0, 0, 60, 0);
+                using (Graphics g = host.Area.CreateGraphics())
+                    Assert.Equal(20 + 2 * h, care.Measuring(g).Height);
                 // Each block is one undo step; the Set block records none.
                 host.Area.Undo();
                 host.Area.Undo();

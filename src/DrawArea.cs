@@ -1077,6 +1077,7 @@ namespace DrawTools
             // the two stay equal.
             ActivePageInk.CreateStroke(e.Stroke.GetPoints());
             ActivePageInk.Strokes[ActivePageInk.Strokes.Count - 1].DrawingAttributes = e.Stroke.DrawingAttributes.Clone();
+            ActivePageInk.Dispose();
             ActivePageInk = inkCollector.Ink.Clone();
         }
 
@@ -1093,6 +1094,7 @@ namespace DrawTools
             // After a deletion, the page ink is rebuilt from the overlay's ink, because the eraser
             // only removes strokes from the overlay.
             ActivePageInk.DeleteStrokes();
+            ActivePageInk.Dispose();
             ActivePageInk = inkCollector.Ink.Clone();     
 
         }

@@ -158,7 +158,7 @@ namespace DrawTools {
             // The returned rectangle is then the current one unchanged.
             if (this._workSumList == null) {
                 //新規作成時の印字点
-                Pen pen = new Pen(Color.Black, -1F);
+                using Pen pen = new Pen(Color.Black, -1F);
                 if (!measuring) g.DrawRectangle(pen, this._rectangle);
             } else {
                 //Top座標の初期化
@@ -168,19 +168,19 @@ namespace DrawTools {
                 foreach (Division_work_sumEx worksumex in this._workSumList) {
                     //先頭から順に描画
                     if (category != worksumex.Division_category) {
+                        top += 5;
                         if (!measuring) {
-                            top += 5;
-
                             //区分名Printの改行及び印字
+                            using Font bold = new Font(font.FontFamily, font.Size, FontStyle.Bold);
                             g.DrawString(string.Format("【{0}】", worksumex.Name),
-                             new Font(font.FontFamily, font.Size, FontStyle.Bold),
+                             bold,
                              Brushes.Black,
                              new PointF((float)this.Rectangle.X, (float)top));
 
                             //診療日はカテゴリ毎に1回しか印字しない。
                             if (category == (EnumsReceipt.divisionCategory)0) {
                                 string dspdate = worksumex.Examination_date.ToString("yyyy年" + "MM月" + "dd日");
-                                Font font1 = new Font(font.FontFamily, font.Size, FontStyle.Bold);
+                                using Font font1 = new Font(font.FontFamily, font.Size, FontStyle.Bold);
                                 int rwid = g.MeasureString(dspdate, font1).ToSize().Width;
                                 int rheight = g.MeasureString(dspdate, font1).ToSize().Height;
                                 g.DrawString(dspdate,
@@ -263,13 +263,14 @@ namespace DrawTools {
                     // entry compares against it.
                     category = worksumex.Division_category;
                 }
-                // The returned height is how far top moved from Rectangle.Y, so it counts heading
-                // rows, wrapped rows and line rows. X, Y and Width are those of the current
-                // rectangle.
+                // The returned height is how far top moved from Rectangle.Y, so it counts the 5 px
+                // before each heading, heading rows, wrapped rows and line rows. X, Y and Width are
+                // those of the current rectangle.
                 work.Height = top - this.Rectangle.Y;
             }
 
             g.Transform = oldTransform;
+            if (isPrint) font.Dispose();
 
             return work;
         }

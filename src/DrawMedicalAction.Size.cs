@@ -94,7 +94,7 @@ namespace DrawTools
             // With no summary, only the outline is drawn and Rectangle.Empty is returned.
             if (_workSum == null)
             {
-                Pen pen = new Pen(Color.Black, -1.0f);
+                using Pen pen = new Pen(Color.Black, -1.0f);
                 if (!isMeasuring)
                     g.DrawRectangle(pen, _rectangle);
             }
@@ -102,13 +102,14 @@ namespace DrawTools
             {
                 // 総合試験相談加算でBOLDしたい
                 if (!isMeasuring)
-                    g.DrawString(String.Format("【{0}】", this._workSum.Name),
-                        new Font(realUseFont.FontFamily, realUseFont.Size, FontStyle.Bold)
-                        , Brushes.Black,
-                        new PointF(this.Rectangle.X, this.Rectangle.Y));
+                    using (Font headFont = new Font(realUseFont.FontFamily, realUseFont.Size, FontStyle.Bold))
+                        g.DrawString(String.Format("【{0}】", this._workSum.Name),
+                            headFont
+                            , Brushes.Black,
+                            new PointF(this.Rectangle.X, this.Rectangle.Y));
 
                 string dateStr = _workSum.Examination_date.ToString("yyyy年MM月dd日");
-                Font boldFont = new Font(realUseFont.FontFamily, realUseFont.Size, FontStyle.Bold);
+                using Font boldFont = new Font(realUseFont.FontFamily, realUseFont.Size, FontStyle.Bold);
                 // Right-aligns the date: its X is the right edge minus the measured width.
                 int width = g.MeasureString(dateStr, boldFont).ToSize().Width;
                 int height = g.MeasureString(dateStr, boldFont).ToSize().Height;
@@ -125,10 +126,10 @@ namespace DrawTools
                 int nameLen = MaxNameLength(_workList);
                 int quantityLen = MaxQuantityLength(_workList);
                 int unitLen = MaxUnitLength(_workList);
-                StringFormat stringFormat = new StringFormat();
+                using StringFormat stringFormat = new StringFormat();
                 stringFormat.Alignment = StringAlignment.Near;
                 stringFormat.LineAlignment = StringAlignment.Near;
-                Font font = new Font(realUseFont.FontFamily, realUseFont.Size, FontStyle.Regular);
+                using Font font = new Font(realUseFont.FontFamily, realUseFont.Size, FontStyle.Regular);
                 // Counts the heading: the list starts 20 px down.
                 textRectangle.Height += 20;
                 int startLine = listRectangle.Y;
@@ -181,6 +182,7 @@ namespace DrawTools
 
             // Restore the initial transform.
             g.Transform = initialTransform;
+            if (isPrint) realUseFont.Dispose();
             return textRectangle;
         }
 
@@ -212,10 +214,10 @@ namespace DrawTools
             int nameLen = MaxNameLength(_workList);
             int quantityLen = MaxQuantityLength(_workList);
             int unitLen = MaxUnitLength(_workList);
-            StringFormat stringFormat = new StringFormat();
+            using StringFormat stringFormat = new StringFormat();
             stringFormat.Alignment = StringAlignment.Near;
             stringFormat.LineAlignment = StringAlignment.Near;
-            Font font = new Font(_font.FontFamily, _font.Size, FontStyle.Regular);
+            using Font font = new Font(_font.FontFamily, _font.Size, FontStyle.Regular);
 
             StringBuilder sb = new StringBuilder();
             foreach (Division_workEx dwex in this._workList)
@@ -275,10 +277,10 @@ namespace DrawTools
             int nameLen = MaxNameLength(_workList);
             int quantityLen = MaxQuantityLength(_workList);
             int unitLen = MaxUnitLength(_workList);
-            StringFormat stringFormat = new StringFormat();
+            using StringFormat stringFormat = new StringFormat();
             stringFormat.Alignment = StringAlignment.Near;
             stringFormat.LineAlignment = StringAlignment.Near;
-            Font font = new Font(_font.FontFamily, _font.Size, FontStyle.Regular);
+            using Font font = new Font(_font.FontFamily, _font.Size, FontStyle.Regular);
 
             StringBuilder sb = new StringBuilder();
             float maxWidth = 0;

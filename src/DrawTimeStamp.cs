@@ -181,7 +181,8 @@ namespace DrawTools
             SizeF tsz = g.MeasureString(_date, _font);
             SetRectangle(_rectangle.X, _rectangle.Y, (int)tsz.Width, (int)tsz.Height);
 
-            g.DrawString(_date, _font, new SolidBrush(_foreColor), new PointF(Rectangle.X, Rectangle.Y));
+            using (SolidBrush brush = new SolidBrush(_foreColor))
+                g.DrawString(_date, _font, brush, new PointF(Rectangle.X, Rectangle.Y));
 
             g.Transform = orig;
         }

@@ -617,7 +617,7 @@ namespace DrawTools
 
 			GraphicsProperties properties = GetProperties();
 
-			PropertiesDialog dlg = new PropertiesDialog();
+			using PropertiesDialog dlg = new PropertiesDialog();
 			dlg.Properties = properties;
 
 			// Page state is captured before the dialog so that undo returns to the pre-edit state.
@@ -651,7 +651,7 @@ namespace DrawTools
             }
             // Uses the area's shared rich text settings and default font, unlike
             // ShowMedicalAction.
-            RicherTextBox.FrmRtf frm = new RicherTextBox.FrmRtf(null, parent.UseCommonRichText, parent.CommonRichTextFontSize);
+            using RicherTextBox.FrmRtf frm = new RicherTextBox.FrmRtf(null, parent.UseCommonRichText, parent.CommonRichTextFontSize);
             frm.richerTextBox1.Font = parent.RtfDefaultFont;
             frm.Rtf = GetRtf();
 
@@ -692,7 +692,7 @@ namespace DrawTools
 
             DateStampProperties properties = GetDateStampProperties();
 
-            DateStampDialog dlg = new DateStampDialog();
+            using DateStampDialog dlg = new DateStampDialog();
             dlg.StartPosition = FormStartPosition.CenterScreen;
             dlg.Properties = properties;
 
@@ -734,7 +734,7 @@ namespace DrawTools
 
             TimeStampProperties properties = GetTimeStampProperties();
 
-            TimeStampDialog dlg = new TimeStampDialog();
+            using TimeStampDialog dlg = new TimeStampDialog();
             dlg.StartPosition = FormStartPosition.CenterScreen;
             dlg.Properties = properties;
 
@@ -765,7 +765,7 @@ namespace DrawTools
                 return false;
             }
             // Fixed settings are used here: no shared rich text, a 10 pt size and no default font.
-            RicherTextBox.FrmRtf frm = new RicherTextBox.FrmRtf(null, false, 10f);
+            using RicherTextBox.FrmRtf frm = new RicherTextBox.FrmRtf(null, false, 10f);
             frm.Rtf = GetRtf();
 
             CommandChangeState cmd = new CommandChangeState(parent.ThePages);

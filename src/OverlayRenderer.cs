@@ -55,11 +55,11 @@ namespace DrawTools
             try
             {
                 // This is the line under the heading band, at y = 2 + 30 = 32.
-                g.DrawLine(Pens.Black, this.formRect.Left, this.formRect.Y + groupTableH,
+                g.DrawLine(pen, this.formRect.Left, this.formRect.Y + groupTableH,
                     this.formRect.Right, this.formRect.Y + groupTableH);
                 // The divider sits at Width / 2 (405 here), measured from 0 rather than from the
                 // frame's X of 2.
-                g.DrawLine(Pens.Black, this.formRect.Width / 2, this.formRect.Top, this.formRect.Width / 2, this.formRect.Bottom);
+                g.DrawLine(pen, this.formRect.Width / 2, this.formRect.Top, this.formRect.Width / 2, this.formRect.Bottom);
             }
             finally
             {
@@ -106,9 +106,9 @@ namespace DrawTools
             pen = new Pen(Color.Black, 0.5f);
             try
             {
-                g.DrawLine(Pens.Black, this.formRect.Left, this.formRect.Y + groupTableH,
+                g.DrawLine(pen, this.formRect.Left, this.formRect.Y + groupTableH,
                     this.formRect.Right, this.formRect.Y + groupTableH);
-                g.DrawLine(Pens.Black, this.formRect.Width / 2, this.formRect.Top, this.formRect.Width / 2, this.formRect.Bottom);
+                g.DrawLine(pen, this.formRect.Width / 2, this.formRect.Top, this.formRect.Width / 2, this.formRect.Bottom);
             }
             finally
             {

@@ -253,12 +253,12 @@ namespace DrawTools.Tests
             };
             Division_work_sumEx[] one = { Sum(1, Cat.Shinsatsu) };
             // 15 characters of 12 px: 180 holds them in one row, 179 wraps the last one.
-            Assert.Equal(2 * h, height(180, one, new[] { Line(1, "ABCDEFGHIJ") }));
-            Assert.Equal(3 * h, height(179, one, new[] { Line(1, "ABCDEFGHIJ") }));
-            Assert.Equal(3 * h, height(180, one, new[] { Line(1, "ABCDEFGHIJ"), Line(1, "KLMNOPQRST") }));
-            // A heading per change of category, also on a return to an earlier one.
+            Assert.Equal(5 + 2 * h, height(180, one, new[] { Line(1, "ABCDEFGHIJ") }));
+            Assert.Equal(5 + 3 * h, height(179, one, new[] { Line(1, "ABCDEFGHIJ") }));
+            Assert.Equal(5 + 3 * h, height(180, one, new[] { Line(1, "ABCDEFGHIJ"), Line(1, "KLMNOPQRST") }));
+            // A heading (5 px and a row) per change of category, also on a return to an earlier one.
             Division_work_sumEx[] four = { Sum(1, Cat.Shinsatsu), Sum(2, Cat.Shinsatsu), Sum(3, Cat.Kensa), Sum(4, Cat.Shinsatsu) };
-            Assert.Equal(7 * h, height(370, four, new[] { Line(1, "ABCDEFGHIJ"), Line(2, "ABCDEFGHIJ"), Line(3, "ABCDEFGHIJ"), Line(4, "ABCDEFGHIJ") }));
+            Assert.Equal(15 + 7 * h, height(370, four, new[] { Line(1, "ABCDEFGHIJ"), Line(2, "ABCDEFGHIJ"), Line(3, "ABCDEFGHIJ"), Line(4, "ABCDEFGHIJ") }));
         }
 
         [Fact]

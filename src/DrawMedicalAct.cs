@@ -180,7 +180,7 @@ namespace DrawTools {
                             //診療日はカテゴリ毎に1回しか印字しない。
                             if (category == (EnumsReceipt.divisionCategory)0) {
                                 string dspdate = worksumex.Examination_date.ToString("yyyy年" + "MM月" + "dd日");
-                                using Font font1 = new Font(font.FontFamily, font.Size, FontStyle.Bold);
+                                Font font1 = bold;
                                 int rwid = g.MeasureString(dspdate, font1).ToSize().Width;
                                 int rheight = g.MeasureString(dspdate, font1).ToSize().Height;
                                 g.DrawString(dspdate,

@@ -101,15 +101,14 @@ namespace DrawTools
             else
             {
                 // 総合試験相談加算でBOLDしたい
+                using Font boldFont = new Font(realUseFont.FontFamily, realUseFont.Size, FontStyle.Bold);
                 if (!isMeasuring)
-                    using (Font headFont = new Font(realUseFont.FontFamily, realUseFont.Size, FontStyle.Bold))
-                        g.DrawString(String.Format("【{0}】", this._workSum.Name),
-                            headFont
-                            , Brushes.Black,
-                            new PointF(this.Rectangle.X, this.Rectangle.Y));
+                    g.DrawString(String.Format("【{0}】", this._workSum.Name),
+                        boldFont
+                        , Brushes.Black,
+                        new PointF(this.Rectangle.X, this.Rectangle.Y));
 
                 string dateStr = _workSum.Examination_date.ToString("yyyy年MM月dd日");
-                using Font boldFont = new Font(realUseFont.FontFamily, realUseFont.Size, FontStyle.Bold);
                 // Right-aligns the date: its X is the right edge minus the measured width.
                 int width = g.MeasureString(dateStr, boldFont).ToSize().Width;
                 int height = g.MeasureString(dateStr, boldFont).ToSize().Height;

@@ -8,12 +8,12 @@ namespace DrawTools
     {
         private bool _useCommonRichTextFlag;
         private float _commonRichTextFontSize;
-        private string q;
+        private string _text;
 
         public string Text
         {
-            get { return q; }
-            set { q = value; }
+            get { return _text; }
+            set { _text = value; }
         }
 
         public ToolRichText(bool useFlag = false, float defaultFontSize = 10.0f)
@@ -29,8 +29,8 @@ namespace DrawTools
             // Translate the point according to the scrolling and scale factor 
             Point p = drawArea.BackTrackMouse(new Point(e.X, e.Y));
 
-            // Make a new point
-            DrawRichText newPoint = new DrawRichText(p.X, p.Y);
+            // Make a new note
+            DrawRichText newText = new DrawRichText(p.X, p.Y);
 
             // add the newText if there is some text to rtf property
             if (Text != null && Text != string.Empty)
@@ -40,7 +40,7 @@ namespace DrawTools
                 {
                     rt.Text = Text;
                     rt.Font = drawArea.RtfDefaultFont;
-                    newPoint.Rtf = rt.Rtf;
+                    newText.Rtf = rt.Rtf;
                 }
 
                 using (Graphics g = drawArea.CreateGraphics())
@@ -48,12 +48,12 @@ namespace DrawTools
                     // Preset text is wrapped at a fixed width of 180, whatever the click position.
                     int rtfWidth = 180;
                     // set the size of the rectangle from size witch come from measure method.
-                    SizeF sizef = newPoint.Measuring(g, rtfWidth);
-                    newPoint.Rectangle = new Rectangle(newPoint.Rectangle.X, newPoint.Rectangle.Y, (int)(sizef.Width), (int)(sizef.Height));
+                    SizeF sizef = newText.Measuring(g, rtfWidth);
+                    newText.Rectangle = new Rectangle(newText.Rectangle.X, newText.Rectangle.Y, (int)(sizef.Width), (int)(sizef.Height));
                 }
             }
 
-            base.AddNewObject(drawArea, newPoint);
+            base.AddNewObject(drawArea, newText);
         }
 
         public override void OnMouseMove(DrawArea drawArea, MouseEventArgs e)
@@ -115,7 +115,6 @@ namespace DrawTools
                     //size
                     using (Graphics g = drawArea.CreateGraphics())
                     {
-                        Point newLocation = Point.Empty;
                         // The release point in page coordinates, as the note's own X is.
                         Point p = drawArea.BackTrackMouse(e.Location);
 
@@ -138,8 +137,6 @@ namespace DrawTools
                                 right = drawArea.ClientRectangle.Width - 15;
                             }
                         }
-
-                        int bottom = drawArea.ClientRectangle.Bottom - e.Y - 15;
 
                         // Width is the drag from the note's left edge to the release point. For
                         // example, a note at X 300 released at X 250 gives -50, which is below
@@ -165,7 +162,7 @@ namespace DrawTools
                             rtfWidth = 100;
 
                         // set the size of the rectangle from size witch come from measure method.
-                        SizeF sizef = ((DrawRichText)drawArea.ThePages[activePageIndex].Graphics[0]).Measuring(g, rtfWidth);
+                        SizeF sizef = txt.Measuring(g, rtfWidth);
                         txt.Rectangle = new Rectangle(txt.Rectangle.X, txt.Rectangle.Y, (int)(sizef.Width), (int)(sizef.Height));
                     }
                     drawArea.SetDirty();

@@ -47,7 +47,7 @@ namespace DrawTools
 			// draw in reverse order so we get the correct layering
 			for(int i=n-1; i>-1; i--)
 			{
-				obj=(DrawObject)graphicsList[i];
+				obj=graphicsList[i];
 				obj.Draw(g, isPrint);
 
 				if(obj.Selected)
@@ -539,9 +539,9 @@ namespace DrawTools
             {
                 if (obj.Selected && obj is DrawRichText)
                 {
-                    DrawRichText d20 = obj as DrawRichText;
-                    if (d20 == null) return false;
-                    d20.Rtf = rtf;
+                    DrawRichText richText = obj as DrawRichText;
+                    if (richText == null) return false;
+                    richText.Rtf = rtf;
 
                     // Only for this clinic type is the box refitted to its wrapped text.
                     if ( drawArea.ClinicKbn == DrawArea.ClinicKbnEnum.PrinoTo )
@@ -554,7 +554,7 @@ namespace DrawTools
                             // short of the right edge; others stop 18 px short of the midpoint.
                             // Example with client width 800: X=100 gives max 400-18-100=282, and
                             // X=500 gives 785-500=285.
-                            if ( d20.Rectangle.X > (drawArea.Width / 2) )
+                            if ( richText.Rectangle.X > (drawArea.Width / 2) )
                             {
                                 //下の列
                                 width = drawArea.ClientRectangle.Width - 15;
@@ -565,15 +565,15 @@ namespace DrawTools
                                 width = (drawArea.ClientRectangle.Width / 2) - 18;    //上下に15ｽﾍﾟｰｽの隙間を開ける(罫線分＋1mm)
                             }
 
-                            int max = width - d20.Rectangle.X;
+                            int max = width - richText.Rectangle.X;
                             // A start position at or past the limit falls back to a 100 px wrap
                             // width.
                             if ( max < 1 ) max = 100;
-                            SizeF nameSize = d20.Measuring( g, max );
+                            SizeF textSize = richText.Measuring( g, max );
 
                             // The measured size is truncated to whole pixels, and the position is
                             // kept.
-                            d20.Rectangle = new Rectangle( d20.Rectangle.X, d20.Rectangle.Y, (int)nameSize.Width, (int)nameSize.Height );
+                            richText.Rectangle = new Rectangle( richText.Rectangle.X, richText.Rectangle.Y, (int)textSize.Width, (int)textSize.Height );
                         }
                     }
 

@@ -31,7 +31,7 @@ namespace DrawTools
             }
             finally
             {
-                if (pen != null) ((IDisposable)pen).Dispose();
+                if (pen != null) pen.Dispose();
             }
             int groupTableH = 30;
             Font font = new Font("メイリオ", 9, FontStyle.Regular);
@@ -63,7 +63,7 @@ namespace DrawTools
             }
             finally
             {
-                if (pen != null) ((IDisposable)pen).Dispose();
+                if (pen != null) pen.Dispose();
             }
         }
 
@@ -88,7 +88,7 @@ namespace DrawTools
             }
             finally
             {
-                if (pen != null) ((IDisposable)pen).Dispose();
+                if (pen != null) pen.Dispose();
             }
             int groupTableH = 30;
             Font font = new Font("メイリオ", 9, FontStyle.Regular);
@@ -112,7 +112,7 @@ namespace DrawTools
             }
             finally
             {
-                if (pen != null) ((IDisposable)pen).Dispose();
+                if (pen != null) pen.Dispose();
             }
         }
 

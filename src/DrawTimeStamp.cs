@@ -70,39 +70,36 @@ namespace DrawTools
             _rectangle.Height = 1;
             _format = format;
 
-            using (DateTimePicker d = new DateTimePicker())
+            string f;
+            // For the Japanese era formats, era name and year are rendered with
+            // JapaneseCalendar under ja-JP, then embedded as literal text in the format string
+            // used below.
+            if (_format == "ggyy年M月d日")
             {
-                string f;
-                // For the Japanese era formats, era name and year are rendered with
-                // JapaneseCalendar under ja-JP, then embedded as literal text in the format string
-                // used below.
-                if (_format == "ggyy年M月d日")
-                {
-                    Calendar ct = new JapaneseCalendar();
-                    CultureInfo ci = new CultureInfo("ja-JP");
-                    ci.DateTimeFormat.Calendar = ct;
-                    // Month and day come out padded to two digits, so month 4 becomes 04, although
-                    // the format name reads M and d.
-                    f = DateTime.Parse(date).ToString("ggyy", ci) + "年MM月dd日";
-                }
-                else if (_format == "ggyy年M月d日（ddd）")
-                {
-                    Calendar ct = new JapaneseCalendar();
-                    CultureInfo ci = new CultureInfo("ja-JP");
-                    ci.DateTimeFormat.Calendar = ct;
-                    // The day name from ddd uses the current culture, not ja-JP, because only the
-                    // era part is formatted with ci.
-                    f = DateTime.Parse(date).ToString("ggyy", ci) + "年MM月dd日（ddd）";
-                }
-                else
-                {
-                    // Any other format is used as a .NET custom date format string.
-                    f = _format;
-                }
-                // DateTime.Parse reads date with the current culture and throws if the text cannot
-                // be parsed.
-                _date = DateTime.Parse(date).ToString(f);
+                Calendar ct = new JapaneseCalendar();
+                CultureInfo ci = new CultureInfo("ja-JP");
+                ci.DateTimeFormat.Calendar = ct;
+                // Month and day come out padded to two digits, so month 4 becomes 04, although
+                // the format name reads M and d.
+                f = DateTime.Parse(date).ToString("ggyy", ci) + "年MM月dd日";
             }
+            else if (_format == "ggyy年M月d日（ddd）")
+            {
+                Calendar ct = new JapaneseCalendar();
+                CultureInfo ci = new CultureInfo("ja-JP");
+                ci.DateTimeFormat.Calendar = ct;
+                // The day name from ddd uses the current culture, not ja-JP, because only the
+                // era part is formatted with ci.
+                f = DateTime.Parse(date).ToString("ggyy", ci) + "年MM月dd日（ddd）";
+            }
+            else
+            {
+                // Any other format is used as a .NET custom date format string.
+                f = _format;
+            }
+            // DateTime.Parse reads date with the current culture and throws if the text cannot
+            // be parsed.
+            _date = DateTime.Parse(date).ToString(f);
             _font = font;
             _foreColor = foreColor;            
             Initialize();

@@ -1059,12 +1059,9 @@ namespace DrawTools
         private FENDAZA.PrintPreview.AcPrintPreviewDialog ppd;
 
 		private int printToPages = 0;
-		private int printToPage = 0;
 
 		public void BeginPrint(object sender, PrintEventArgs e)
 		{
-			printToPages = 0;
-
 			printToPages = 0;
 		}
 
@@ -1110,29 +1107,25 @@ namespace DrawTools
 		public string GetBase64(InkCollector InkCollector)
 		{
 			//　Base64 文字列を生成
-			System.Text.UTF8Encoding uTF8Encoding = new UTF8Encoding();
+			System.Text.UTF8Encoding utf8Encoding = new UTF8Encoding();
 			// The ink is saved as Base64 ink-serialized bytes, which are ASCII, so decoding them
 			// as UTF-8 gives the Base64 text.
-			return uTF8Encoding.GetString(InkCollector.Ink.Save(PersistenceFormat.Base64InkSerializedFormat, CompressionMode.Maximum));
+			return utf8Encoding.GetString(InkCollector.Ink.Save(PersistenceFormat.Base64InkSerializedFormat, CompressionMode.Maximum));
 		}
 
 		/// <summary>Base64 からイメージリソースを生成</summary>
 		/// <param name="Base64">Base64 文字列</param>
 		public System.Drawing.Image Base64toImage(string Base64)
 		{
-			System.Text.UTF8Encoding uTF8Encoding = new UTF8Encoding();
+			System.Text.UTF8Encoding utf8Encoding = new UTF8Encoding();
 			System.Drawing.Image ret = null;
 			Microsoft.Ink.Ink ink = new Microsoft.Ink.Ink();
-			string normalString = null;
 			byte[] byteArray = null;
 			System.IO.MemoryStream ms = null; 
 
-			// インクを読み込み GIF の Base64 文字列に変換
-			ink.Load(uTF8Encoding.GetBytes(Base64));
-			normalString = Convert.ToBase64String(ink.Save(PersistenceFormat.Gif, CompressionMode.Maximum));
-
-			// 文字列をBase64 文字列から byte[] に変換
-			byteArray = System.Convert.FromBase64String(normalString);
+			// インクを読み込み GIF に変換
+			ink.Load(utf8Encoding.GetBytes(Base64));
+			byteArray = ink.Save(PersistenceFormat.Gif, CompressionMode.Maximum);
 			ms = new System.IO.MemoryStream(byteArray, 0, byteArray.Length);
 
 			// バイト列を書き込む
@@ -1254,10 +1247,8 @@ namespace DrawTools
             //選択されたオブジェクトの左を基準にしてそろえる
             if (drawObject == null)
             {
-                foreach (DrawObject o in ThePages[NthPage].Graphics.Selection)
+                foreach (DrawObject d in ThePages[NthPage].Graphics.Selection)
                 {
-                    DrawObject d = o as DrawObject;
-
                     if (d.Selected)
                     {
                         // With no base object, each item snaps to the left edge plus padding of
@@ -1274,10 +1265,8 @@ namespace DrawTools
                 int x = drawObject.Rectangle.Left;
 				
                 //基準オブジェクトに左の位置を合わせる
-                foreach (DrawObject o in ThePages[NthPage].Graphics.Selection)
+                foreach (DrawObject d in ThePages[NthPage].Graphics.Selection)
                 {
-                    DrawObject d = o as DrawObject;
-
                     if (d.Selected)
                     {
                         d.Rectangle = new Rectangle(x, d.Rectangle.Y, d.Rectangle.Width, d.Rectangle.Height);
@@ -1297,10 +1286,8 @@ namespace DrawTools
             //選択されたオブジェクトの中央を基準にしてそろえる
             if (drawObject == null)
             {
-                foreach (DrawObject o in ThePages[NthPage].Graphics.Selection)
+                foreach (DrawObject d in ThePages[NthPage].Graphics.Selection)
                 {
-                    DrawObject d = o as DrawObject;
-
                     if (d.Selected)
                     {
                         // With no base object, each item centres on the quarter or three-quarter
@@ -1318,10 +1305,8 @@ namespace DrawTools
                 int x = drawObject.Rectangle.Left + drawObject.Rectangle.Width / 2;
 
                 //基準オブジェクトに中央の位置を合わせる
-                foreach (DrawObject o in ThePages[NthPage].Graphics.Selection)
+                foreach (DrawObject d in ThePages[NthPage].Graphics.Selection)
                 {
-                    DrawObject d = o as DrawObject;
-
                     if (d.Selected)
                     {
                         d.Rectangle = new Rectangle(x - d.Rectangle.Width / 2, d.Rectangle.Y, d.Rectangle.Width, d.Rectangle.Height);
@@ -1342,10 +1327,8 @@ namespace DrawTools
             //選択されたオブジェクトの右を基準にしてそろえる
             if (drawObject == null)
             {
-                foreach (DrawObject o in ThePages[NthPage].Graphics.Selection)
+                foreach (DrawObject d in ThePages[NthPage].Graphics.Selection)
                 {
-                    DrawObject d = o as DrawObject;
-
                     if (d.Selected)
                     {
                         if (d.Rectangle.Left < this.ClientRectangle.Width / 2)
@@ -1360,10 +1343,8 @@ namespace DrawTools
                 int x = drawObject.Rectangle.Right;
 
                 //基準オブジェクトに右の位置を合わせる
-                foreach (DrawObject o in ThePages[NthPage].Graphics.Selection)
+                foreach (DrawObject d in ThePages[NthPage].Graphics.Selection)
                 {
-                    DrawObject d = o as DrawObject;
-
                     if (d.Selected)
                         d.Rectangle = new Rectangle(x - d.Rectangle.Width, d.Rectangle.Y, d.Rectangle.Width, d.Rectangle.Height);
                 }
@@ -1384,10 +1365,8 @@ namespace DrawTools
                 int top = Int32.MaxValue;
 
                 //最も上の位置を探す
-                foreach (DrawObject o in ThePages[NthPage].Graphics.Selection)
+                foreach (DrawObject d in ThePages[NthPage].Graphics.Selection)
                 {
-                    DrawObject d = o as DrawObject;
-
                     if (d.Selected)
                     {
                         if (d.Rectangle.Top < top)
@@ -1395,10 +1374,8 @@ namespace DrawTools
                     }
                 }
                 //最も上の位置に合わせる
-                foreach (DrawObject o in ThePages[NthPage].Graphics.Selection)
+                foreach (DrawObject d in ThePages[NthPage].Graphics.Selection)
                 {
-                    DrawObject d = o as DrawObject;
-
                     if (d.Selected)
                         d.Rectangle = new Rectangle(d.Rectangle.X, top, d.Rectangle.Width, d.Rectangle.Height);
                 }
@@ -1406,10 +1383,8 @@ namespace DrawTools
             else
             {
                 //基準オブジェクトに上の位置を合わせる
-                foreach (DrawObject o in ThePages[NthPage].Graphics.Selection)
+                foreach (DrawObject d in ThePages[NthPage].Graphics.Selection)
                 {
-                    DrawObject d = o as DrawObject;
-
                     if (d.Selected)
                         d.Rectangle = new Rectangle(d.Rectangle.X, drawObject.Rectangle.Top, d.Rectangle.Width, d.Rectangle.Height);
                 }
@@ -1427,10 +1402,8 @@ namespace DrawTools
             if (drawObject == null)
             {
                 //描画領域の中央に合わせる
-                foreach (DrawObject o in ThePages[NthPage].Graphics.Selection)
+                foreach (DrawObject d in ThePages[NthPage].Graphics.Selection)
                 {
-                    DrawObject d = o as DrawObject;
-
                     if (d.Selected)
                         d.Rectangle = new Rectangle(d.Rectangle.X, this.ClientRectangle.Height/2 - d.Rectangle.Height / 2, d.Rectangle.Width, d.Rectangle.Height);
                 }
@@ -1438,10 +1411,8 @@ namespace DrawTools
             else
             {
                 //基準オブジェクトの中央に合わせる
-                foreach (DrawObject o in ThePages[NthPage].Graphics.Selection)
+                foreach (DrawObject d in ThePages[NthPage].Graphics.Selection)
                 {
-                    DrawObject d = o as DrawObject;
-
                     if (d.Selected)
                         d.Rectangle = new Rectangle(d.Rectangle.X, drawObject.Rectangle.Height / 2 + drawObject.Rectangle.Top - d.Rectangle.Height / 2, d.Rectangle.Width, d.Rectangle.Height);
                 }
@@ -1461,10 +1432,8 @@ namespace DrawTools
                 int bottom = Int32.MinValue;
 
                 //最も下の位置を探す
-                foreach (DrawObject o in ThePages[NthPage].Graphics.Selection)
+                foreach (DrawObject d in ThePages[NthPage].Graphics.Selection)
                 {
-                    DrawObject d = o as DrawObject;
-
                     if(d.Selected)
                     {
                         if (d.Rectangle.Bottom > bottom)
@@ -1473,10 +1442,8 @@ namespace DrawTools
                 }
 
                 //最も下の位置に合わせる
-                foreach (DrawObject o in ThePages[NthPage].Graphics.Selection)
+                foreach (DrawObject d in ThePages[NthPage].Graphics.Selection)
                 {
-                    DrawObject d = o as DrawObject;
-
                     if (d.Selected)
                         d.Rectangle = new Rectangle(d.Rectangle.X, bottom - d.Rectangle.Height, d.Rectangle.Width, d.Rectangle.Height);
                 }
@@ -1484,10 +1451,8 @@ namespace DrawTools
             else
             {
                 //基準オブジェクトに下の位置を合わせる
-                foreach (DrawObject o in ThePages[NthPage].Graphics.Selection)
+                foreach (DrawObject d in ThePages[NthPage].Graphics.Selection)
                 {
-                    DrawObject d = o as DrawObject;
-
                     if(d.Selected)
                         d.Rectangle = new Rectangle(d.Rectangle.X, drawObject.Rectangle.Bottom - d.Rectangle.Height, d.Rectangle.Width, d.Rectangle.Height);
                 }

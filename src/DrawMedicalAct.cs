@@ -175,18 +175,16 @@ namespace DrawTools {
                             g.DrawString(string.Format("【{0}】", worksumex.Name),
                              bold,
                              Brushes.Black,
-                             new PointF((float)this.Rectangle.X, (float)top));
+                             new PointF(this.Rectangle.X, top));
 
                             //診療日はカテゴリ毎に1回しか印字しない。
                             if (category == (EnumsReceipt.divisionCategory)0) {
                                 string dspdate = worksumex.Examination_date.ToString("yyyy年" + "MM月" + "dd日");
-                                Font font1 = bold;
-                                int rwid = g.MeasureString(dspdate, font1).ToSize().Width;
-                                int rheight = g.MeasureString(dspdate, font1).ToSize().Height;
+                                int rwid = g.MeasureString(dspdate, bold).ToSize().Width;
                                 g.DrawString(dspdate,
-                                      font1,
+                                      bold,
                                       Brushes.Black,
-                                      new PointF((float)this.Rectangle.Right - rwid, (float)this.Rectangle.Y));
+                                      new PointF(this.Rectangle.Right - rwid, this.Rectangle.Y));
                             }
                         }
                         top += font.Height;
@@ -197,45 +195,36 @@ namespace DrawTools {
                     int quantityMax = MaxQuantityLength(this._workList, worksumex.Division_work_sum_id);
                     int unitMax = MaxUnitLength(this._workList, worksumex.Division_work_sum_id);
 
-                    //StringFormat
-                    StringFormat sfm = new StringFormat() {
-                        Alignment = StringAlignment.Near,
-                        LineAlignment = StringAlignment.Near
-                    };
-
-                    //Font
-                    Font f = font;
-
                     //X座標
                     int left = this.Rectangle.X;
 
                     //文字列の比較のためにpadding処理した文字列を作成する。
-                    foreach (Division_workEx worksex in this._workList) {
+                    foreach (Division_workEx workex in this._workList) {
                         // Only the lines belonging to the current sum are printed under it, in the
                         // order they appear in _workList.
-                        if (worksex.Division_work_sum_id != worksumex.Division_work_sum_id) continue;
+                        if (workex.Division_work_sum_id != worksumex.Division_work_sum_id) continue;
 
                         //文字列にpadding処理する。
                         StringBuilder sb = new StringBuilder();
                         
-                        string name = worksex.Name;
+                        string name = workex.Name;
                         // Master_kind " " names are shown in brackets. MaxNameLength adds the same
                         // two brackets when measuring, so the padded widths match.
-                        if (worksex.Master_kind == " ") name = "【" + name + "】";
+                        if (workex.Master_kind == " ") name = "【" + name + "】";
                         sb.Append(PadRightAsByte(name, nameMax));
                         sb.Append(" ");
                         // A quantity of zero prints as blank. Left padding right-aligns the number
                         // in a column as wide as the longest Quantity text of this sum, for
                         // example "  12" for width 4.
-                        if (NameOnly(worksex)) sb.Append(PadRightAsByte("", quantityMax)); else sb.Append(PadLeftAsByte(DrawToolsUtil.GetQty(worksex) != 0 ? DrawToolsUtil.GetQty(worksex).ToString() : "", quantityMax));
+                        if (NameOnly(workex)) sb.Append(PadRightAsByte("", quantityMax)); else sb.Append(PadLeftAsByte(DrawToolsUtil.GetQty(workex) != 0 ? DrawToolsUtil.GetQty(workex).ToString() : "", quantityMax));
                         sb.Append(" ");
                         // Name-only rows still get blank padding for the quantity and unit
                         // columns, so the row keeps the same total length as the others in its
                         // sum.
-                        if (NameOnly(worksex)) sb.Append(PadRightAsByte("", unitMax));
-                        else if (worksex.Master_kind == " " && worksex.Division_code == "22") sb.Append(PadRightAsByte("回分", unitMax));		//回数
-                        else if (worksex.Master_kind == " " && worksex.Division_code == "21") sb.Append(PadRightAsByte("日分", unitMax));	//日数
-                        else sb.Append(PadRightAsByte(DrawToolsUtil.GetUnit(worksex), unitMax));
+                        if (NameOnly(workex)) sb.Append(PadRightAsByte("", unitMax));
+                        else if (workex.Master_kind == " " && workex.Division_code == "22") sb.Append(PadRightAsByte("回分", unitMax));		//回数
+                        else if (workex.Master_kind == " " && workex.Division_code == "21") sb.Append(PadRightAsByte("日分", unitMax));	//日数
+                        else sb.Append(PadRightAsByte(DrawToolsUtil.GetUnit(workex), unitMax));
                         
                         // Wrapping goes one character at a time, and every character advances a
                         // fixed charWidth of 12 px whatever its glyph or the font size. A row
@@ -243,13 +232,13 @@ namespace DrawTools {
                         // width of 120, characters sit at offsets 0, 12, …, 108, so 10 fit per row
                         // and the 11th starts a new row.
                         for (int i = 0; i < sb.ToString().Length; i++) {
-                            string test = sb.ToString().Substring(i, 1);
+                            string character = sb.ToString().Substring(i, 1);
                             if (left + charWidth > this.Rectangle.Right) {
                                 left = this.Rectangle.X;
-                                top += f.Height;
+                                top += font.Height;
                             }
 
-                            if (!measuring) g.DrawString(test, f, Brushes.Black, left, top);
+                            if (!measuring) g.DrawString(character, font, Brushes.Black, left, top);
 
                             left += charWidth;
                         }
@@ -257,7 +246,7 @@ namespace DrawTools {
                         // Each detail line always starts on a new row at the left edge, even when
                         // the previous line filled its last row exactly.
                         left = this.Rectangle.X;
-                        top += f.Height;
+                        top += font.Height;
                     }
                     // The category is updated only after this sum's lines are printed, so the next
                     // entry compares against it.

@@ -111,7 +111,6 @@ namespace DrawTools
                 string dateStr = _workSum.Examination_date.ToString("yyyy年MM月dd日");
                 // Right-aligns the date: its X is the right edge minus the measured width.
                 int width = g.MeasureString(dateStr, boldFont).ToSize().Width;
-                int height = g.MeasureString(dateStr, boldFont).ToSize().Height;
                 if (!isMeasuring)
                     g.DrawString(dateStr, boldFont, Brushes.Black, new PointF(this.Rectangle.Right - width, this.Rectangle.Y));
 
@@ -125,9 +124,6 @@ namespace DrawTools
                 int nameLen = MaxNameLength(_workList);
                 int quantityLen = MaxQuantityLength(_workList);
                 int unitLen = MaxUnitLength(_workList);
-                using StringFormat stringFormat = new StringFormat();
-                stringFormat.Alignment = StringAlignment.Near;
-                stringFormat.LineAlignment = StringAlignment.Near;
                 using Font font = new Font(realUseFont.FontFamily, realUseFont.Size, FontStyle.Regular);
                 // Counts the heading: the list starts 20 px down.
                 textRectangle.Height += 20;
@@ -216,7 +212,6 @@ namespace DrawTools
             using StringFormat stringFormat = new StringFormat();
             stringFormat.Alignment = StringAlignment.Near;
             stringFormat.LineAlignment = StringAlignment.Near;
-            using Font font = new Font(_font.FontFamily, _font.Size, FontStyle.Regular);
 
             StringBuilder sb = new StringBuilder();
             foreach (Division_workEx dwex in this._workList)
@@ -279,7 +274,6 @@ namespace DrawTools
             using StringFormat stringFormat = new StringFormat();
             stringFormat.Alignment = StringAlignment.Near;
             stringFormat.LineAlignment = StringAlignment.Near;
-            using Font font = new Font(_font.FontFamily, _font.Size, FontStyle.Regular);
 
             StringBuilder sb = new StringBuilder();
             float maxWidth = 0;
@@ -307,7 +301,7 @@ namespace DrawTools
             }
 
             // maxWidth is the layout width passed to MeasureString, so the height depends on it.
-            SizeF measureSizeF = new SizeF((float)maxWidth, _font.Height);
+            SizeF measureSizeF = new SizeF(maxWidth, _font.Height);
             int charfitted = 0, linefilled = 0;
 
             // 行追加で高さを合わせるらしい + 1行あって元者大きさが計算される 

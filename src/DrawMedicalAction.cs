@@ -13,7 +13,7 @@ using System.Collections.Generic;
 
 namespace DrawTools
 {
-	// This class represents a rectangle.
+	// This class represents a medical action block.
 	public partial class DrawMedicalAction : DrawTools.DrawObject
 	{
 		/// <summary>
@@ -456,14 +456,14 @@ namespace DrawTools
 
 		public override DrawObject Clone()
 		{
-			// Create a new rectangle using the copy constructor.
-            DrawMedicalAction newRectangle = new DrawMedicalAction();
+			// Create a new block and copy the fields into it.
+            DrawMedicalAction clone = new DrawMedicalAction();
             // The clone shares the same work list object, so editing one list changes both blocks.
-            newRectangle._workSum = this._workSum;
-            newRectangle._workList = this._workList;
-            newRectangle._rectangle = this._rectangle;
-            FillDrawObjectFields(newRectangle);
-            return newRectangle;
+            clone._workSum = this._workSum;
+            clone._workList = this._workList;
+            clone._rectangle = this._rectangle;
+            FillDrawObjectFields(clone);
+            return clone;
 		}
 	}
 }

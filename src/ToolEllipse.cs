@@ -22,8 +22,7 @@ namespace DrawTools
         /// </summary>
 		public override void OnMouseDown(DrawArea drawArea, MouseEventArgs e)
 		{
-            Point RealPos = new Point();
-            RealPos = drawArea.BackTrackMouse(new Point(e.X, e.Y)); 
+            Point RealPos = drawArea.BackTrackMouse(new Point(e.X, e.Y)); 
 
 			// Mouse-move is inherited from ToolRectangle, which drags handle 5 of Graphics[0] on
 			// the active page.

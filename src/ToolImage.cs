@@ -43,12 +43,12 @@ namespace DrawTools
 
 			if (e.Button == MouseButtons.Left)
 			{
-				int ax = drawArea.ThePages.ActivePageIndex;
+				int pageIdx = drawArea.ThePages.ActivePageIndex;
 				Point p = drawArea.BackTrackMouse(new Point(e.X, e.Y));
 				// Graphics[0] is treated as the object just added on mouse down. Handle 5 is
 				// dragged to the cursor, which resizes the picture while its start point stays
 				// where the button was pressed.
-				drawArea.ThePages[ax].Graphics[0].MoveHandleTo(new Point(p.X, p.Y), 5);
+				drawArea.ThePages[pageIdx].Graphics[0].MoveHandleTo(p, 5);
 				drawArea.Refresh();
 			}
 		}
@@ -66,23 +66,23 @@ namespace DrawTools
 				openFileDialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
 				if (openFileDialog.ShowDialog() == DialogResult.OK)
 				{
-					int ax = drawArea.ThePages.ActivePageIndex;
+					int pageIdx = drawArea.ThePages.ActivePageIndex;
 					try
 					{
-						((DrawImage)drawArea.ThePages[ax].Graphics[0]).TheImage = (Bitmap)Image.FromFile(openFileDialog.FileName);
+						((DrawImage)drawArea.ThePages[pageIdx].Graphics[0]).TheImage = (Bitmap)Image.FromFile(openFileDialog.FileName);
 						drawArea.SetDirty();
 					}
 					catch (OutOfMemoryException)
 					{
 						// Image.FromFile throws this for a file that is no picture; it is handled
 						// like a cancel.
-						drawArea.ThePages[ax].Graphics.RemoveAt(0);
+						drawArea.ThePages[pageIdx].Graphics.RemoveAt(0);
 					}
 				}
 				else
 				{
-					int ax = drawArea.ThePages.ActivePageIndex;
-					drawArea.ThePages[ax].Graphics.RemoveAt(0);
+					int pageIdx = drawArea.ThePages.ActivePageIndex;
+					drawArea.ThePages[pageIdx].Graphics.RemoveAt(0);
 				}
 				openFileDialog.Dispose();
 			}
@@ -93,21 +93,21 @@ namespace DrawTools
 				string url = (string)Adapter.Request(AdapterEventArgs.AdapterType.SchemaPath, drawArea.No);
 				if (url != null)
 				{
-					int ax = drawArea.ThePages.ActivePageIndex;
+					int pageIdx = drawArea.ThePages.ActivePageIndex;
 					try
 					{
-						((DrawImage)drawArea.ThePages[ax].Graphics[0]).TheImage = (Bitmap)Image.FromFile(url);
+						((DrawImage)drawArea.ThePages[pageIdx].Graphics[0]).TheImage = (Bitmap)Image.FromFile(url);
 						drawArea.SetDirty();
 					}
 					catch (OutOfMemoryException)
 					{
-						drawArea.ThePages[ax].Graphics.RemoveAt(0);
+						drawArea.ThePages[pageIdx].Graphics.RemoveAt(0);
 					}
 				}
 				else
 				{
-					int ax = drawArea.ThePages.ActivePageIndex;
-					drawArea.ThePages[ax].Graphics.RemoveAt(0);
+					int pageIdx = drawArea.ThePages.ActivePageIndex;
+					drawArea.ThePages[pageIdx].Graphics.RemoveAt(0);
 				}
 			}
 			else
@@ -115,21 +115,21 @@ namespace DrawTools
 				string url = (string)Adapter.Request(AdapterEventArgs.AdapterType.PatientPath, drawArea.No);
 				if (url != null)
 				{
-					int ax = drawArea.ThePages.ActivePageIndex;
+					int pageIdx = drawArea.ThePages.ActivePageIndex;
 					try
 					{
-						((DrawImage)drawArea.ThePages[ax].Graphics[0]).TheImage = (Bitmap)Image.FromFile(url);
+						((DrawImage)drawArea.ThePages[pageIdx].Graphics[0]).TheImage = (Bitmap)Image.FromFile(url);
 						drawArea.SetDirty();
 					}
 					catch (OutOfMemoryException)
 					{
-						drawArea.ThePages[ax].Graphics.RemoveAt(0);
+						drawArea.ThePages[pageIdx].Graphics.RemoveAt(0);
 					}
 				}
 				else
 				{
-					int ax = drawArea.ThePages.ActivePageIndex;
-					drawArea.ThePages[ax].Graphics.RemoveAt(0);
+					int pageIdx = drawArea.ThePages.ActivePageIndex;
+					drawArea.ThePages[pageIdx].Graphics.RemoveAt(0);
 				}
 			}
 

@@ -24,10 +24,9 @@ namespace DrawTools
         /// <param name="e"></param>
 		public override void OnMouseDown(DrawArea drawArea, MouseEventArgs e)
 		{
-            Point RealPos = new Point();
             // Objects are placed at the point returned by BackTrackMouse rather than the raw mouse
             // point, and OnMouseMove uses the same mapping, so both ends of the drag agree.
-            RealPos = drawArea.BackTrackMouse(new Point(e.X, e.Y));  
+            Point RealPos = drawArea.BackTrackMouse(new Point(e.X, e.Y));  
 
 			// The rectangle starts at 1 by 1. OnMouseMove then drags handle 5 of Graphics[0], so
 			// it assumes AddNewObject puts the new object first on the active page.
@@ -49,8 +48,7 @@ namespace DrawTools
             // Only a left-button drag resizes; a plain move just sets the cursor.
             if (e.Button == MouseButtons.Left)
             {
-                Point RealPos = new Point();
-                RealPos = drawArea.BackTrackMouse(new Point(e.X, e.Y));  
+                Point RealPos = drawArea.BackTrackMouse(new Point(e.X, e.Y));  
                 // A mouse button is being held down, so we're either creating
                 // a new object, or dragging.
 

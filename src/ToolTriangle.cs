@@ -29,8 +29,7 @@ namespace DrawTools
         /// </summary>
 		public override void OnMouseDown(DrawArea drawArea, MouseEventArgs e)
 		{
-            Point RealPos = new Point();
-            RealPos = drawArea.BackTrackMouse(new Point(e.X, e.Y)); 
+            Point RealPos = drawArea.BackTrackMouse(new Point(e.X, e.Y)); 
 
 			// Starts at 1 by 1. OnMouseMove resizes it by dragging handle 5 of Graphics[0], so the
 			// new object must end up first on the active page.
@@ -55,8 +54,7 @@ namespace DrawTools
             // Only a left-button drag resizes, and the view is repainted on every such move.
             if (e.Button == MouseButtons.Left)
             {
-                Point RealPos = new Point();
-                RealPos = drawArea.BackTrackMouse(new Point(e.X, e.Y));  
+                Point RealPos = drawArea.BackTrackMouse(new Point(e.X, e.Y));  
 
                 // A mouse button is being held down, so we're either creating
                 // a new object, or dragging.

@@ -18,7 +18,7 @@ using Xunit;
 namespace DrawTools.Tests
 {
     /// <summary>
-    /// One short test a job of ../shared/JOBS.md, through DrawArea as a host joins it.
+    /// One short test of each job the library offers, through DrawArea as a host joins it.
     /// </summary>
     public class JobTests
     {

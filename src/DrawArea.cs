@@ -1035,7 +1035,6 @@ namespace DrawTools
 
             // A new preview dialog is created on each call. The previous one is dropped without
             // being disposed here.
-            ppd = null;
             ppd = new FENDAZA.PrintPreview.AcPrintPreviewDialog();
 
             #region PrintDocument

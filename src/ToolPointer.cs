@@ -337,5 +337,5 @@ namespace DrawTools
 		
 			} // if
 		} // OnMouseUp
-	} // DrawPointer
+	} // ToolPointer
 }
